@@ -648,7 +648,7 @@ public class Bomb : MonoBehaviour
 
 					for(int i = 0; i < Globals.power_up_tiles.Count; i++)
 					{
-						if(Globals.enable_power_up && Globals.power_up_tiles[i] != null &&
+						if(Globals.enable_power_up && Globals.power_up_tiles[i] != null && temp_script != null &&
 							Globals.power_up_tiles[i] == temp_script.gameObject && !Globals.power_up_activated)
 						{
 							Globals.SpawnPiece(Globals.power_up_tiles[i]);

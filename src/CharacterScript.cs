@@ -188,7 +188,7 @@ public class CharacterScript : MonoBehaviour {
 			gui.health.SetHealth(Globals.max_lives);
 		}
 		gui.color.Set(bomb_color);
-		Globals.AddCharacter(gameObject.name);
+		Globals.AddCharacter(gameObject);
 		alive = false;
 		
 		cursor.InitSettings(bomb_color, false);
@@ -999,7 +999,8 @@ public class CharacterScript : MonoBehaviour {
 			
 			if(!input.check_buttons[input.GetButtonValue(input.restart)])
 			{
-				if(input.GetButton(input.restart)&& !player_voice)
+				// player_voice first: at the end of a match restart is left for the rematch check below
+				if(!player_voice && input.GetButton(input.restart))
 				{
 					if(!PauseMenu.GetPaused())
 					{

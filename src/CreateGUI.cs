@@ -692,7 +692,7 @@ public class CreateGUI : MonoBehaviour {
 		
 		// How much wider the background is than the screen when scaled. Shifting by minus half of
 		// this centres it horizontally, and every x below adds that same shift.
-		float x_diff = (Globals.end_gui_ffa.width * Globals.scale_factor) - Screen.width;
+		float x_diff = (Globals.end_gui_2v2.width * Globals.scale_factor) - Screen.width;
 		
 		float x_pos_3 = 1198f * Globals.scale_factor;
         float offset = 117f * Globals.scale_factor;

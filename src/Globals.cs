@@ -329,19 +329,20 @@ public class Globals : MonoBehaviour
 		force_multiplier = bombForceMultiplier;
 		bombs_per_stack = bombsPerStack;
 		throw_bomb_dis = throwBombDistance;
+		throw_bomb_height = throwBombHeight;
 		time_aim = timeBeforeBombAimAppears;
 		drop_bomb_dis = dropBombDistance;
 		drop_bomb_height = dropBombHeight;
 		max_standard_lives = maximumLives;
 		min_to_spawn = minBombsToSpawn;
 
-		// max_lives and min_bomb_piles are only taken from the inspector when character selection
-		// is skipped, so the selection flow is expected to set them before a match starts.
+		// max_lives, max_versus_lives and min_bomb_piles are only taken from the inspector when character
+		// selection is skipped, so the selection flow is expected to set them before a match starts.
 		if (CharacterAssets.skip_character_selection) {
 			max_lives = maximumLives;
+			max_versus_lives = maximumVersusLives;
 		}
 
-		max_versus_lives = maximumVersusLives;
 		max_bombs = maximumBombs;
 		debug_mode_power_up = debugModePowerUp;
 		player_stats_tags = playerStatsTags;
@@ -561,8 +562,20 @@ public class Globals : MonoBehaviour
 		}
 	}
 
+	//
+	// Starts the sudden death timer, once, when the live top tiles are down to tile_sudden_death
+	//
 	public static void SetSuddenDeath()
 	{
+		if(sudden_death || sudden_death_timer)
+		{
+			return;
+		}
+		Generate grid = GameObject.Find("Grid_Creator").GetComponent<Generate>();
+		if(grid.Get_Top_Tiles().Length <= tile_sudden_death)
+		{
+			sudden_death_timer = true;
+		}
 	}
 
 	public static void InitSuddenDeath()
@@ -571,9 +584,9 @@ public class Globals : MonoBehaviour
 		sudden_death_fade_timer = true;
 	}
 
-	public static void AddCharacter(string name)
+	public static void AddCharacter(GameObject character)
 	{
-		CharacterInput ci = GameObject.Find(name).GetComponent<CharacterInput>();
+		CharacterInput ci = character.GetComponent<CharacterInput>();
 		for(int i = 0; i < characters.Length; ++i)
 		{
 			// A character goes into the slot one below its controller_number, so controller 1 maps
@@ -581,7 +594,7 @@ public class Globals : MonoBehaviour
 			// to 4 adds nothing.
 			if(i == ci.controller_number - 1 && characters[i] == null)
 			{
-				characters[i] = GameObject.Find(name);
+				characters[i] = character;
 				characters_spawned[i] = true;
 				if(!CharacterAssets.skip_character_selection)
 				{

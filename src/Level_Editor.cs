@@ -483,7 +483,7 @@ public class Level_Editor : MonoBehaviour
             if (gameObject.transform.GetChild(i).GetComponent<MeshRenderer>() != null)
                 Destroy(gameObject.transform.GetChild(i).GetComponent<MeshRenderer>());
 
-            Destroy(gameObject.transform.GetChild(i));
+            Destroy(gameObject.transform.GetChild(i).gameObject);
         }
     }
 
@@ -564,6 +564,12 @@ public class Level_Editor : MonoBehaviour
                 return;
             }
         }
+
+        // read the map saved under LevelName, from where Save_Map writes it
+        dir = Application.dataPath + "/Level Scripts/" + LevelName;
+        if (!dir.Contains(".txt"))
+            dir += ".txt";
+        Map_Data = File.ReadAllText(dir);
 
         // Text after the first '+' is prop data; only split[1] is read, so a second '+' would drop
         // anything after it.
@@ -996,7 +1002,7 @@ public class Level_Editor : MonoBehaviour
         try
         {
             sw.Write(contents);
-            // The saved text is kept so a later reset or load can rebuild this map from memory.
+            // The saved text is kept as the current map; Load_Map reads it back from the file.
             Map_Data = contents;
             if (LevelName.Contains(".txt"))
                 Debug.Log("SAVED: " + LevelName);
@@ -1041,10 +1047,10 @@ public class Level_Editor : MonoBehaviour
             // x_distance_modifier is negative so the camera sits on -z looking back at the origin.
             distance_x = x_distance_modifier * (loaded_height + 2);
             distance_z = z_distance_modifier * (loaded_height + 3);
-            if ((Height + 2) < 5)
+            if ((loaded_height + 2) < 5)
             {
-                distance_x = x_distance_modifier * 5;
-                distance_z = z_distance_modifier * 4;
+                distance_z = z_distance_modifier * 5;
+                distance_x = x_distance_modifier * 4;
             }
         }
         else

@@ -1431,7 +1431,7 @@ public class SelectionCursor : MonoBehaviour {
                 option_focus_lifes = Globals.max_lives - 1;
             } else
             {
-                option_focus_bomb_piles = Globals.min_to_spawn / 4;
+                option_focus_bomb_piles = Globals.min_to_spawn / 4 - 1;
                 option_focus_lifes = Globals.max_standard_lives - 1;
 	        }
         }

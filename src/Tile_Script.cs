@@ -130,7 +130,7 @@ public class Tile_Script : MonoBehaviour {
 				if(drift_up){
 					// counter2 is scaled by Drift_Time, so it runs from 0 to 1 and the Lerp covers
 					// the 0.5 units in exactly Drift_Time seconds.
-					if(counter2 < gen.Drift_Time){
+					if(counter2 < 1f){
 						Vector3 pos = gameObject.transform.position;
 						pos.y = Mathf.Lerp(-0.5f, 0f, counter2);
 						gameObject.transform.position = pos;
@@ -154,7 +154,7 @@ public class Tile_Script : MonoBehaviour {
 						counter2 = 0f;
 					}
 					else {
-						if(counter2 < gen.Drift_Time){
+						if(counter2 < 1f){
 							Vector3 pos = gameObject.transform.position;
 							pos.y = Mathf.Lerp(0f, -0.5f, counter2);
 							gameObject.transform.position = pos;
