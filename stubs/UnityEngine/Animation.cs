@@ -33,12 +33,7 @@ namespace UnityEngine
         public float weight { get; set; }
 
         // Recorded only: nothing is posed.
-        public void AddMixingTransform(Transform mix)
-        {
-            AddMixingTransform(mix, true);
-        }
-
-        public void AddMixingTransform(Transform mix, bool recursive)
+        public void AddMixingTransform(Transform mix, bool recursive = true)
         {
             mixing.Add(mix);
         }

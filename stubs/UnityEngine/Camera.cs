@@ -6,9 +6,11 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
+        // Unity's default near clip plane
+        const float NearClipPlane = 0.3f;
+
         // vertical field of view in degrees
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
 
         // The enabled camera on a live object tagged "MainCamera".
         public static Camera main
@@ -35,7 +37,7 @@ namespace UnityEngine
             float x = (position.x / width * 2f - 1f) * tan * (width / height);
             float y = (position.y / height * 2f - 1f) * tan;
             Vector3 direction = transform.rotation * new Vector3(x, y, 1f);
-            return new Ray(transform.position + direction * nearClipPlane, direction);
+            return new Ray(transform.position + direction * NearClipPlane, direction);
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics: rigidbodies, colliders as world-space boxes (AABBs), raycasts, and the
 // collision and trigger messages. Plain on purpose: bodies fall, are pushed out of what they overlap
-// along the axis of least penetration, and rest on what is under them; nothing rotates.
+// along the axis of least penetration, rest on what is under them (with Unity's default friction on
+// their horizontal speed) and sleep when still; nothing rotates.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -80,6 +81,11 @@ namespace UnityEngine
     {
         bool isEnabled = true;
 
+        public Collider()
+        {
+            Physics.Register(this);
+        }
+
         public bool isTrigger;
 
         public bool enabled
@@ -122,7 +128,38 @@ namespace UnityEngine
             return false;
         }
 
-        internal virtual bool TryWorldBounds(out Bounds world)
+        // The world box around a local box: exact for any position, rotation and scale of the hierarchy.
+        internal virtual Bounds ToWorld(Bounds local)
+        {
+            Transform t = transform;
+            Vector3 c = t.TransformPoint(local.center);
+            Vector3 e = local.extents;
+            Vector3 ax = t.TransformPoint(local.center + new Vector3(e.x, 0f, 0f)) - c;
+            Vector3 ay = t.TransformPoint(local.center + new Vector3(0f, e.y, 0f)) - c;
+            Vector3 az = t.TransformPoint(local.center + new Vector3(0f, 0f, e.z)) - c;
+            Vector3 half = new Vector3(
+                Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x),
+                Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y),
+                Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
+            return new Bounds(c, half * 2f);
+        }
+
+        // The last world box, kept while the shape and the transforms above it have not changed
+        // (raycasts ask for it many times a frame).
+        struct Link
+        {
+            public Transform Transform;
+            public Vector3 Position;
+            public Quaternion Rotation;
+            public Vector3 Scale;
+        }
+
+        [NonSerialized] Bounds cachedLocal;
+        [NonSerialized] Bounds cachedWorld;
+        [NonSerialized] Link[] chain;
+        [NonSerialized] int chainLength;
+
+        internal bool TryWorldBounds(out Bounds world)
         {
             Bounds local;
             if (!TryLocalBounds(out local))
@@ -130,8 +167,51 @@ namespace UnityEngine
                 world = new Bounds();
                 return false;
             }
-            world = Bounds.Transformed(transform, local);
+            if (chain != null && Same(local, cachedLocal) && ChainUnchanged())
+            {
+                world = cachedWorld;
+                return true;
+            }
+            world = ToWorld(local);
+            cachedLocal = local;
+            cachedWorld = world;
+            int length = 0;
+            for (Transform t = transform; t != null; t = t.parent)
+                length++;
+            if (chain == null || chain.Length < length)
+                chain = new Link[length];
+            chainLength = 0;
+            for (Transform t = transform; t != null; t = t.parent)
+                chain[chainLength++] = new Link { Transform = t, Position = t.localPosition, Rotation = t.localRotation, Scale = t.localScale };
             return true;
+        }
+
+        bool ChainUnchanged()
+        {
+            // a component's transform never changes, so the walk starts from the one kept
+            int k = 0;
+            for (Transform t = chain[0].Transform; !ReferenceEquals(t, null); t = t.parent, k++)
+            {
+                if (k >= chainLength || !ReferenceEquals(chain[k].Transform, t))
+                    return false;
+                Vector3 p = t.localPosition, s = chain[k].Position;
+                if (p.x != s.x || p.y != s.y || p.z != s.z)
+                    return false;
+                Quaternion q = t.localRotation, r = chain[k].Rotation;
+                if (q.x != r.x || q.y != r.y || q.z != r.z || q.w != r.w)
+                    return false;
+                p = t.localScale;
+                s = chain[k].Scale;
+                if (p.x != s.x || p.y != s.y || p.z != s.z)
+                    return false;
+            }
+            return k == chainLength;
+        }
+
+        static bool Same(Bounds a, Bounds b)
+        {
+            return a.center.x == b.center.x && a.center.y == b.center.y && a.center.z == b.center.z
+                && a.size.x == b.size.x && a.size.y == b.size.y && a.size.z == b.size.z;
         }
     }
 
@@ -152,14 +232,19 @@ namespace UnityEngine
         public Vector3 center = Vector3.zero;
         public float radius = 0.5f;
 
+        internal override bool TryLocalBounds(out Bounds local)
+        {
+            float d = 2f * radius;
+            local = new Bounds(center, new Vector3(d, d, d));
+            return true;
+        }
+
         // The radius grows with the largest scale axis, as in Unity.
-        internal override bool TryWorldBounds(out Bounds world)
+        internal override Bounds ToWorld(Bounds local)
         {
             Vector3 s = transform.lossyScale;
             float scale = Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-            float diameter = 2f * radius * scale;
-            world = new Bounds(transform.TransformPoint(center), new Vector3(diameter, diameter, diameter));
-            return true;
+            return new Bounds(transform.TransformPoint(local.center), local.size * scale);
         }
     }
 
@@ -209,14 +294,14 @@ namespace UnityEngine
 
         internal override bool TryLocalBounds(out Bounds local)
         {
-            Mesh m = sharedMesh;
-            if (m == null || (m.bounds.size.x == 0f && m.bounds.size.y == 0f && m.bounds.size.z == 0f))
+            Mesh m = meshSet ? mesh : sharedMesh;
+            if (ReferenceEquals(m, null) || m.destroyed)
             {
                 local = new Bounds();
                 return false;
             }
             local = m.bounds;
-            return true;
+            return local.size.x != 0f || local.size.y != 0f || local.size.z != 0f;
         }
     }
 
@@ -236,7 +321,6 @@ namespace UnityEngine
 
         // As in Unity: the rigidbody's object if the other side has one, otherwise the collider's.
         public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
-        public Transform transform { get { return gameObject.transform; } }
     }
 
     public struct RaycastHit
@@ -256,7 +340,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Transform transform { get { return hitCollider != null ? hitCollider.transform : null; } }
-        public Rigidbody rigidbody { get { return hitCollider != null ? hitCollider.attachedRigidbody : null; } }
     }
 
     public static class Physics
@@ -283,7 +366,7 @@ namespace UnityEngine
             ignored[layer2 * 32 + layer1] = ignore;
         }
 
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+        static bool Ignored(int layer1, int layer2)
         {
             return ignored[(layer1 & 31) * 32 + (layer2 & 31)];
         }
@@ -303,9 +386,17 @@ namespace UnityEngine
                 return false;
             bool found = false;
             float nearest = distance;
-            foreach (Collider c in Engine.All<Collider>())
+            List<Collider> colliders = registry;
+            int dropped = 0;
+            for (int i = 0; i < colliders.Count; i++)
             {
-                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0)
+                Collider c = colliders[i];
+                if (!Live(c))
+                {
+                    dropped++;
+                    continue;
+                }
+                if (!c.enabled || (layerMask & (1 << c.owner.layer)) == 0)
                     continue;
                 Bounds box;
                 if (!c.TryWorldBounds(out box))
@@ -325,41 +416,65 @@ namespace UnityEngine
                 nearest = t;
                 found = true;
             }
+            if (dropped > 0)
+                LiveColliders();
             return found;
+        }
+
+        // Every collider made, in creation order (Engine.All copies the scene's lists on each call, too
+        // slow for hundreds of raycasts a frame). Colliders of assets, destroyed objects or none are dropped.
+        static readonly List<Collider> registry = new List<Collider>();
+
+        internal static void Register(Collider c)
+        {
+            registry.Add(c);
+        }
+
+        static bool Live(Collider c)
+        {
+            GameObject g = c.owner;
+            return !c.destroyed && !ReferenceEquals(g, null) && g.IsLive;
+        }
+
+        static List<Collider> LiveColliders()
+        {
+            registry.RemoveAll(c => !Live(c));
+            return registry;
         }
 
         // Where a ray from outside enters the box (slab test); false if it misses or starts inside.
         static bool Enter(Vector3 origin, Vector3 dir, Bounds box, out float enter, out int axis)
         {
-            Vector3 lo = box.min, hi = box.max;
             enter = float.NegativeInfinity;
             axis = -1;
             float exit = float.PositiveInfinity;
-            for (int i = 0; i < 3; i++)
-            {
-                float o = Get(origin, i), d = Get(dir, i), a = Get(lo, i), b = Get(hi, i);
-                if (d == 0f)
-                {
-                    if (o < a || o > b)
-                        return false;
-                    continue;
-                }
-                float t0 = (a - o) / d, t1 = (b - o) / d;
-                if (t0 > t1)
-                {
-                    float swap = t0;
-                    t0 = t1;
-                    t1 = swap;
-                }
-                if (t0 > enter)
-                {
-                    enter = t0;
-                    axis = i;
-                }
-                if (t1 < exit)
-                    exit = t1;
-            }
+            if (!Slab(origin.x, dir.x, box.center.x, box.size.x * 0.5f, 0, ref enter, ref exit, ref axis)
+                || !Slab(origin.y, dir.y, box.center.y, box.size.y * 0.5f, 1, ref enter, ref exit, ref axis)
+                || !Slab(origin.z, dir.z, box.center.z, box.size.z * 0.5f, 2, ref enter, ref exit, ref axis))
+                return false;
             return axis >= 0 && enter >= 0f && enter <= exit;
+        }
+
+        static bool Slab(float o, float d, float center, float half, int i, ref float enter, ref float exit, ref int axis)
+        {
+            float a = center - half, b = center + half;
+            if (d == 0f)
+                return o >= a && o <= b;
+            float t0 = (a - o) / d, t1 = (b - o) / d;
+            if (t0 > t1)
+            {
+                float swap = t0;
+                t0 = t1;
+                t1 = swap;
+            }
+            if (t0 > enter)
+            {
+                enter = t0;
+                axis = i;
+            }
+            if (t1 < exit)
+                exit = t1;
+            return enter <= exit;
         }
 
         static float Get(Vector3 v, int axis)
@@ -391,7 +506,7 @@ namespace UnityEngine
             List<Collider> colliders = new List<Collider>();
             List<Rigidbody> owners = new List<Rigidbody>();
             List<Bounds> boxes = new List<Bounds>();
-            foreach (Collider c in Engine.All<Collider>())
+            foreach (Collider c in LiveColliders())
             {
                 Bounds box;
                 if (!c.enabled || !c.TryWorldBounds(out box))
@@ -461,7 +576,7 @@ namespace UnityEngine
                 {
                     Rigidbody other = owners[j];
                     if (j == i || colliders[j].isTrigger || ReferenceEquals(other, body)
-                        || GetIgnoreLayerCollision(colliders[i].gameObject.layer, colliders[j].gameObject.layer))
+                        || Ignored(colliders[i].gameObject.layer, colliders[j].gameObject.layer))
                         continue;
                     int axis;
                     float push;
@@ -563,7 +678,7 @@ namespace UnityEngine
                     Rigidbody other = owners[j];
                     // each pair once: a pair of two bodies is taken from its lower index
                     if (j == i || (other != null && j < i) || ReferenceEquals(other, body)
-                        || GetIgnoreLayerCollision(colliders[i].gameObject.layer, colliders[j].gameObject.layer))
+                        || Ignored(colliders[i].gameObject.layer, colliders[j].gameObject.layer))
                         continue;
                     bool trigger = colliders[i].isTrigger || colliders[j].isTrigger;
                     if (!trigger && !Dynamic(body) && !Dynamic(other))
