@@ -364,8 +364,8 @@ public class Generate : MonoBehaviour
         float distance_z = z_distance_modifier * (loaded_height + 3);
         if ((loaded_height + 2) < 5)
         {
-            distance_x = x_distance_modifier * 5;
-            distance_z = z_distance_modifier * 4;
+            distance_z = z_distance_modifier * 5;
+            distance_x = x_distance_modifier * 4;
         }
 
         Camera.mainCamera.transform.position = center + new Vector3(0, distance_z, distance_x);
@@ -484,16 +484,6 @@ public class Generate : MonoBehaviour
                 }
             }
         }
-
-        // the sudden death timer starts once few enough tiles are left
-        int tiles_left = 0;
-        for (int i = 0; i < tile_scripts.Count; i++)
-        {
-            if (tile_scripts[i] != null && tile_scripts[i].status.Get() != Tile_Script.destroyed)
-                tiles_left++;
-        }
-        if (tiles_left <= Globals.tile_sudden_death && !Globals.sudden_death)
-            Globals.sudden_death_timer = true;
     }
 
     /// <summary>
