@@ -199,10 +199,28 @@ namespace UnityEngine
     public class ParticleEmitter : Component
     {
         public bool emit = true;
+        public bool oneShot;
+        // how long a particle lives
+        public float maxEnergy = 1f;
     }
 
+    // With autodestruct, the object goes once its emitter has stopped (or was one-shot) and the last particles died.
     public class ParticleAnimator : Component
     {
         public bool autodestruct;
+        [NonSerialized] float dying;
+
+        internal static void StepAll(float dt)
+        {
+            foreach (ParticleAnimator animator in Engine.All<ParticleAnimator>())
+            {
+                ParticleEmitter emitter = animator.GetComponent<ParticleEmitter>();
+                if (!animator.autodestruct || (emitter != null && emitter.emit && !emitter.oneShot))
+                    continue;
+                animator.dying += dt;
+                if (animator.dying >= (emitter != null ? emitter.maxEnergy : 0f))
+                    Destroy(animator.gameObject);
+            }
+        }
     }
 }

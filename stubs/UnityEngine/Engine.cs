@@ -166,6 +166,7 @@ namespace UnityEngine
                 if (Runs(m) && m.started)
                     Call(m, "Update", null);
             Animation.StepAll(Time.deltaTime);
+            ParticleAnimator.StepAll(Time.deltaTime);
 
             Gui.Clear();
             foreach (MonoBehaviour m in scripts.ToList())
