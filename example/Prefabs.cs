@@ -334,7 +334,11 @@ namespace Example
                 go.tag = "tile";
                 go.layer = 10;
                 go.AddComponent<MeshCollider>().sharedMesh = hexagon;
-                if (withScript) go.AddComponent<Tile_Script>();
+                if (withScript)
+                {
+                    Node("grass_plane", go, Vector3.zero);
+                    go.AddComponent<Tile_Script>();
+                }
                 return go;
             });
         }
@@ -343,7 +347,8 @@ namespace Example
         {
             return Asset(() =>
             {
-                GameObject go = Shape("Wall_Slope", null, Vector3.zero, Art.Box("wall_slope", new Vector3(1f, 0.2f, 0.6f)), "wall_slope");
+                GameObject go = Shape("Wall_Slope", null, Vector3.zero, new Mesh("wall_slope", new Bounds(new Vector3(0f, -0.9f, 0f), new Vector3(1f, 0.2f, 1.2f))), "wall_slope");
+                go.AddComponent<MeshCollider>();
                 Shape("wall_under", go, new Vector3(0f, 0f, -0.6f), Art.Box("wall_under", new Vector3(1f, 0.2f, 0.6f)), "wall_under");
                 return go;
             });
@@ -351,7 +356,12 @@ namespace Example
 
         public static GameObject WallStraight()
         {
-            return Asset(() => Shape("Wall_Straight", null, Vector3.zero, Art.Box("wall_straight", new Vector3(1f, 0.2f, 1.2f)), "wall_straight"));
+            return Asset(() =>
+            {
+                GameObject go = Shape("Wall_Straight", null, Vector3.zero, new Mesh("wall_straight", new Bounds(new Vector3(0f, -0.9f, 0f), new Vector3(1f, 0.2f, 1.2f))), "wall_straight");
+                go.AddComponent<MeshCollider>();
+                return go;
+            });
         }
 
         public static GameObject Prop(string name, Vector3 size)

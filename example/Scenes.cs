@@ -209,7 +209,7 @@ namespace Example
             g.spawnSpeed = 1f;
             g.playerDiedMessageTime = 3f;
             g.killMessage = Prefabs.KillMessage();
-            g.respawnTime = 2f;
+            g.respawnTime = 5f;
 
             g.spawnCursorAtPortraits = false;
             g.cursorTexture = Art.Tex("cursorTexture", 128, 128);
