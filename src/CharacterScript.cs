@@ -1007,7 +1007,7 @@ public class CharacterScript : MonoBehaviour {
 						PauseMenu.PauseGame(type,id);
 						game_paused = true;
 					}
-					else if(game_paused)
+					else if(PauseMenu.id == id)
 					{
 						game_paused = false;
 						PauseMenu.UnPauseGame();

@@ -1,5 +1,8 @@
 // Starts a scene through the example's host as a fresh run of the game would: the game's statics back at their first values.
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
 using Example;
 using Xunit;
 
@@ -9,11 +12,30 @@ namespace Game.Tests
 {
     static class Play
     {
-        public static Host Start(string scene)
+        // The runtime runs a type initializer once only (invoking it again does nothing), so the
+        // statics' first values are kept here and put back, as copies, for every run.
+        static readonly Dictionary<FieldInfo, object> first = new Dictionary<FieldInfo, object>();
+
+        static Play()
         {
             foreach (Type type in typeof(Globals).Assembly.GetTypes())
-                if (type.TypeInitializer != null)
-                    type.TypeInitializer.Invoke(null, null);
+                if (!type.ContainsGenericParameters)
+                    foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsLiteral && !f.IsInitOnly)
+                            first[f] = Copy(f.GetValue(null));
+        }
+
+        static object Copy(object value)
+        {
+            if (value is Array array) return array.Clone();
+            if (value is IList list) return Activator.CreateInstance(value.GetType(), list);
+            return value;
+        }
+
+        public static Host Start(string scene)
+        {
+            foreach (KeyValuePair<FieldInfo, object> pair in first)
+                pair.Key.SetValue(null, Copy(pair.Value));
             Host host = new Host();
             host.Start(scene);
             return host;
