@@ -94,7 +94,7 @@ namespace Game.Tests
             Assert.DoesNotContain("texture overlay", Press(host, 1, "A"));
             // Pad 1 resumed through the menu; pad 2's pause is pad 2's to end.
             Assert.Contains("playersNamesActive[1]", Press(host, 2, "Start"));
-            Assert.Contains("texture overlay", Press(host, 1, "Start"));
+            Assert.Contains("returnToGame[1]", Press(host, 1, "Down", "Start"));
             Assert.DoesNotContain("texture overlay", Press(host, 2, "Start"));
         }
 
