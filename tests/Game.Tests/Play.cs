@@ -1,7 +1,8 @@
 // Starts a scene through the example's host as a fresh run of the game would: the game's statics back at their first values.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Reflection;
-using System.Reflection.Emit;
 using Example;
 using Xunit;
 
@@ -11,26 +12,30 @@ namespace Game.Tests
 {
     static class Play
     {
+        // The runtime runs a type initializer once only (invoking it again does nothing), so the
+        // statics' first values are kept here and put back, as copies, for every run.
+        static readonly Dictionary<FieldInfo, object> first = new Dictionary<FieldInfo, object>();
+
+        static Play()
+        {
+            foreach (Type type in typeof(Globals).Assembly.GetTypes())
+                if (!type.ContainsGenericParameters)
+                    foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsLiteral && !f.IsInitOnly)
+                            first[f] = Copy(f.GetValue(null));
+        }
+
+        static object Copy(object value)
+        {
+            if (value is Array array) return array.Clone();
+            if (value is IList list) return Activator.CreateInstance(value.GetType(), list);
+            return value;
+        }
+
         public static Host Start(string scene)
         {
-            // TypeInitializer.Invoke does not run a type initializer again, and the compiler leaves out
-            // initialisers to a default value (spawn = false): clear every static, then call the .cctor.
-            foreach (Type type in typeof(Globals).Assembly.GetTypes())
-            {
-                if (type.ContainsGenericParameters)
-                    continue;
-                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!field.IsLiteral && !field.IsInitOnly)
-                        field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-                if (type.TypeInitializer != null)
-                {
-                    DynamicMethod rerun = new DynamicMethod("rerun", null, Type.EmptyTypes, type.Module, true);
-                    ILGenerator il = rerun.GetILGenerator();
-                    il.Emit(OpCodes.Call, type.TypeInitializer);
-                    il.Emit(OpCodes.Ret);
-                    rerun.Invoke(null, null);
-                }
-            }
+            foreach (KeyValuePair<FieldInfo, object> pair in first)
+                pair.Key.SetValue(null, Copy(pair.Value));
             Host host = new Host();
             host.Start(scene);
             return host;
