@@ -86,7 +86,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if ((script && !f.IsPublic) || f.IsNotSerialized)
+                    if ((script && !f.IsPublic) || (f.Attributes & FieldAttributes.NotSerialized) != 0)
                         continue;
                     object value = f.GetValue(source);
                     if (f.IsInitOnly)

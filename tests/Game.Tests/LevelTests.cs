@@ -9,15 +9,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class LevelTests : System.IDisposable
+    public class LevelTests
     {
-        // Play.Start leaves the game's statics as they were: leave the menu as a fresh run finds it
-        public void Dispose()
-        {
-            CharacterAssets.show_intro = true;
-            CharacterAssets.back_to_level_select = false;
-        }
-
         // the example's tiles: columns 1.5 apart, rows sqrt(3) apart, layers 1.2 apart
         internal static Vector3 Cell(int i, int j, int k)
         {
@@ -45,8 +38,6 @@ namespace Game.Tests
         internal static Generate Build(string data)
         {
             Host host = Play.Start("LEVEL_ONE");
-            CharacterAssets.selected_level = 0;
-            Globals.spawn = false;
             Engine.DataPath = data;
             GameObject camera = new GameObject("Main Camera");
             camera.tag = "MainCamera";
@@ -76,7 +67,6 @@ namespace Game.Tests
         public void Level_three_chosen_in_the_menu_is_built_from_its_file()
         {
             Host host = Play.Start("MENU");
-            Globals.spawn = false;
             host.Run("wait 2.5");
             foreach (string tap in new[] { "1 Start", "1 A", "1 Start", "2 Start", "1 A", "2 A", "1 Start", "2 Start", "1 A", "1 Right", "1 Right", "1 A", "1 A", "1 A" })
                 foreach (string line in new[] { "press " + tap, "wait 0.1", "release " + tap, "wait 0.2" })
