@@ -218,7 +218,7 @@ namespace Example
             g.XButton = Art.Tex("XButton", 64, 64);
             g.cursorSpeed = 1f;
 
-            g.numberOfTilesLeftForSuddenDeath = 30;
+            g.numberOfTilesLeftForSuddenDeath = 60;
             g.timeInSecondsToActivateSuddenDeath = 10;
         }
 
