@@ -803,10 +803,14 @@ public class CharacterAssets : MonoBehaviour {
 			}
 		}
 		// After a rematch or a skipped selection there is no loading screen to start the level, so
-		// the grid generator is enabled here.
+		// the level is loaded here as the loading screen does, or in TEST_SCENE the grid generator enabled.
 		if(this.skipCharacterSelection || rematch){
-			Generate g = GameObject.Find("Grid_Creator").GetComponent<Generate>();
-			g.enabled = true;
+			if(rematch && Application.loadedLevelName != "TEST_SCENE"){
+				Application.LoadLevelAdditive("LEVEL_ONE");
+			}else{
+				Generate g = GameObject.Find("Grid_Creator").GetComponent<Generate>();
+				g.enabled = true;
+			}
 		}
 		Globals.SetCountDownTimer((float)Screen.height/((float)this.backgroundTexture.height));
 	}
