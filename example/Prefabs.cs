@@ -286,9 +286,11 @@ namespace Example
         {
             return Asset(() =>
             {
-                GameObject go = Shape("PuzzlePiece", null, Vector3.zero, Art.Box("puzzle_piece", new Vector3(0.6f, 0.6f, 0.2f)), "puzzle_piece");
+                // The game places a piece at a tile's centre (Globals.SpawnPiece), so the piece and its trigger sit above the pivot, on the tile's top.
+                GameObject go = new GameObject("PuzzlePiece");
                 go.tag = "puzzlepiece";
-                Sphere(go, 0.5f, true);
+                Shape("puzzle_piece", go, new Vector3(0f, 0.9f, 0f), Art.Box("puzzle_piece", new Vector3(0.6f, 0.6f, 0.2f)), "puzzle_piece");
+                Sphere(go, 0.5f, true).center = new Vector3(0f, 0.9f, 0f);
                 return go;
             });
         }

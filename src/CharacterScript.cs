@@ -2241,7 +2241,7 @@ public class CharacterScript : MonoBehaviour {
 		{
 			for(int i = 0; i < bombs_active.Count;i++)
 			{
-				if(bombs_active != null)
+				if(bombs_active[i] != null)
 				{
 					if(!bombs_active[i].thrown.Get())
 					{
