@@ -539,6 +539,7 @@ public class Globals : MonoBehaviour
 		//
 		go.transform.position = tile.transform.position + new Vector3(0, 0.5f, 0);
 		go.name = "puzzle_piece";
+		power_up_pieces.Add(go);
 	}
 
 	//
