@@ -1,0 +1,108 @@
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Job 8: puzzle pieces, the power-up, grabbing and throwing, and its end.
+    public class PowerUpTests : System.IDisposable
+    {
+        public void Dispose() { EndGameTests.Fresh(null); }
+
+        static Host Match(params string[] settings)
+        {
+            Host host = EndGameTests.Fresh("TEST_SCENE");
+            foreach (string s in settings) host.Run("set Globals " + s);
+            host.Run("wait 6");
+            return host;
+        }
+
+        static GameObject Player(int n) { return GameObject.Find("Character_" + n); }
+        static CharacterScript Script(int n) { return Player(n).GetComponent<CharacterScript>(); }
+        static int Pieces() { return Engine.Roots.Count(g => g.tag == "puzzlepiece"); }
+
+        // A piece brought out on the tile the player stands on, as Globals.SpawnPiece does for a bomb.
+        static void PieceUnder(Host host, int n)
+        {
+            RaycastHit hit;
+            Assert.True(Physics.Raycast(Player(n).transform.position + Vector3.up, Vector3.down, out hit, 10f, 1 << 10));
+            Globals.SpawnPiece(hit.collider.gameObject);
+            host.Run("wait 0.2");
+        }
+
+        [Fact]
+        public void Walking_over_three_pieces_powers_up_then_Y_grabs_and_X_throws()
+        {
+            Host host = Match("debugModePowerUp true", "numberOfPuzzlePieces 20");
+            EndGameTests.Walk(host, "1", "0 1", "0.9");
+            EndGameTests.Walk(host, "1", "0.5 0.87", "0.6");
+            host.Run("wait 0.2");
+            Assert.Equal(1.5f, Player(1).transform.localScale.x, 3);
+            Assert.Single(host.Run("scene").Split('\n'), l => l.StartsWith("Bomb "));
+
+            EndGameTests.Walk(host, "1", "-1 0", "0.3");
+            EndGameTests.Walk(host, "1", "0 -1", "1.2");
+            EndGameTests.Walk(host, "1", "1 0", "0.05");
+            EndGameTests.Walk(host, "2", "-1 0", "0.25");
+            host.Run("wait 0.2");
+            EndGameTests.Press(host, "1", "Y");
+            host.Run("wait 0.3");
+            Assert.Equal(Player(1).transform.position.y + 3f, Player(2).transform.position.y, 1);
+            EndGameTests.Press(host, "1", "X");
+            host.Run("wait 0.3");
+            Assert.True(Player(2).transform.position.x > Player(1).transform.position.x + 3f);
+        }
+
+        [Fact]
+        public void Three_pieces_make_one_power_up()
+        {
+            Host host = Match();
+            PieceUnder(host, 1);
+            PieceUnder(host, 1);
+            Assert.Equal(2, Script(1).power.GetPowers());
+            Assert.False(Script(1).power.GetPoweredUp());
+            Assert.Equal(1f, Player(1).transform.localScale.x);
+
+            PieceUnder(host, 1);
+            Assert.True(Script(1).power.GetPoweredUp());
+            Assert.Equal(0, Script(1).power.GetPowers());
+            Assert.Equal(1.5f, Player(1).transform.localScale.x, 3);
+            Assert.False(Script(2).power.GetPoweredUp());
+        }
+
+        [Fact]
+        public void Pieces_left_on_the_map_go_when_one_player_powers_up()
+        {
+            Host host = Match();
+            PieceUnder(host, 1);
+            // Player 1 drops a bomb on a chosen tile, which brings out a piece, then walks off the map
+            // and dies, which puts its piece back at random.
+            EndGameTests.Walk(host, "1", "0.24 0.97", "1.4");
+            host.Run("wait 0.2");
+            EndGameTests.Press(host, "1", "B");
+            EndGameTests.Walk(host, "1", "0 1", "3");
+            Assert.Equal(2, Pieces());
+            Assert.Contains(Engine.Roots, g => g.tag == "puzzlepiece" && Globals.power_up_tiles.Any(t => t.transform.position.x == g.transform.position.x && t.transform.position.z == g.transform.position.z));
+
+            for (int i = 0; i < 3; i++) PieceUnder(host, 2);
+            Assert.True(Script(2).power.GetPoweredUp());
+            Assert.Equal(0, Pieces());
+        }
+
+        [Fact]
+        public void The_power_up_ends_after_its_time_and_bombs_come_back()
+        {
+            Host host = Match("maxTimePoweredUp 1");
+            for (int i = 0; i < 3; i++) PieceUnder(host, 1);
+            Assert.True(Script(1).power.GetPoweredUp());
+            host.Run("wait 0.6");
+            Assert.True(Script(1).power.GetPoweredUp());
+            host.Run("wait 0.3");
+            Assert.False(Script(1).power.GetPoweredUp());
+            Assert.Equal(1f, Player(1).transform.localScale.x);
+            Vector3 p = Player(1).transform.position;
+            Assert.Contains(Engine.Roots, g => g.name == "Bomb" && g.transform.position.x == p.x && g.transform.position.z == p.z);
+        }
+    }
+}
