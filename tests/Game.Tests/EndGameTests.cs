@@ -1,37 +1,13 @@
 using System;
 using System.Linq;
-using System.Reflection;
-using System.Reflection.Emit;
 using Example;
 using Xunit;
 
 namespace Game.Tests
 {
     // Job 9: the end screen, back to level selection, the rematch; then the rules they rest on.
-    public class EndGameTests : IDisposable
+    public class EndGameTests
     {
-        public void Dispose() { Fresh(null); }
-
-        // The game's statics as a fresh run has them: TypeInitializer.Invoke (Play.Start) does not run a
-        // static constructor again once it has run, so each is cleared and its constructor called.
-        internal static Host Fresh(string scene)
-        {
-            foreach (Type type in typeof(Globals).Assembly.GetTypes())
-            {
-                if (type.IsGenericTypeDefinition) continue;
-                foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsLiteral && !f.IsInitOnly)
-                        f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                if (type.TypeInitializer == null) continue;
-                DynamicMethod run = new DynamicMethod("cctor", null, Type.EmptyTypes, type.Module, true);
-                ILGenerator il = run.GetILGenerator();
-                il.Emit(OpCodes.Call, type.TypeInitializer);
-                il.Emit(OpCodes.Ret);
-                run.Invoke(null, null);
-            }
-            return scene == null ? null : Play.Start(scene);
-        }
-
         internal static string Press(Host host, string pads, string button)
         {
             string said = "";
@@ -52,7 +28,7 @@ namespace Game.Tests
         // From the menu as the players would: the mode, the pads joined, the level, the fewest lives.
         static Host Match(string pads, bool versus, bool level2 = false)
         {
-            Host host = Fresh("MENU");
+            Host host = Play.Start("MENU");
             host.Run("set AudioManager showDebugInConsole true");
             host.Run("wait 2.5");
             Press(host, "1", "Start");

@@ -6,13 +6,11 @@ using Xunit;
 namespace Game.Tests
 {
     // Job 8: puzzle pieces, the power-up, grabbing and throwing, and its end.
-    public class PowerUpTests : System.IDisposable
+    public class PowerUpTests
     {
-        public void Dispose() { EndGameTests.Fresh(null); }
-
         static Host Match(params string[] settings)
         {
-            Host host = EndGameTests.Fresh("TEST_SCENE");
+            Host host = Play.Start("TEST_SCENE");
             foreach (string s in settings) host.Run("set Globals " + s);
             host.Run("wait 6");
             return host;
