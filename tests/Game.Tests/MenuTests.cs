@@ -9,25 +9,13 @@ namespace Game.Tests
     // Job 1: the menu, from the intro to the loading screen, driven by pads as a player would.
     public class MenuTests
     {
-        static string Press(Host host, int pad, params string[] buttons)
-        {
-            foreach (string b in buttons)
-            {
-                host.Run("press " + pad + " " + b);
-                host.Run("wait 0.1");
-                host.Run("release " + pad + " " + b);
-                host.Run("wait 0.1");
-            }
-            return host.Run("gui");
-        }
-
         // Main screen, mode (A: FFA, Down A: 2V2), character selection.
         static Host ToCharacterSelection(params string[] mode)
         {
             Host host = Play.Start("MENU");
             host.Run("wait 2.5");
-            Press(host, 1, "Start");
-            Press(host, 1, mode);
+            Play.Press(host, 1, "Start");
+            Play.Press(host, 1, mode);
             return host;
         }
 
@@ -35,9 +23,9 @@ namespace Game.Tests
         static Host ToLevelSelection()
         {
             Host host = ToCharacterSelection("A");
-            Press(host, 1, "Start", "A");
-            Press(host, 2, "Start", "Right", "A");
-            Press(host, 1, "A");
+            Play.Press(host, 1, "Start", "A");
+            Play.Press(host, 2, "Start", "Right", "A");
+            Play.Press(host, 1, "A");
             return host;
         }
 
@@ -49,13 +37,13 @@ namespace Game.Tests
             Assert.Contains("texture JARRRIntro", host.Run("gui"));
             host.Run("wait 2");
             Assert.Contains("texture mainScreen", host.Run("gui"));
-            Assert.Contains("freeForAllButton[1]", Press(host, 1, "Start"));
-            Assert.Contains("joinTexture", Press(host, 1, "A"));
-            Press(host, 1, "Start", "A");
-            Press(host, 2, "Start", "Right", "A");
-            Assert.Contains("levelTexturesBig[0]", Press(host, 1, "A"));
+            Assert.Contains("freeForAllButton[1]", Play.Press(host, 1, "Start"));
+            Assert.Contains("joinTexture", Play.Press(host, 1, "A"));
+            Play.Press(host, 1, "Start", "A");
+            Play.Press(host, 2, "Start", "Right", "A");
+            Assert.Contains("levelTexturesBig[0]", Play.Press(host, 1, "A"));
             // level2; lives one step up (4); bomb piles one step up (8)
-            Press(host, 1, "Right", "A", "Right", "A", "Right", "A");
+            Play.Press(host, 1, "Right", "A", "Right", "A", "Right", "A");
             host.Run("wait 2.5");
             Assert.Contains("loadingScreen[1]", host.Run("gui"));
             Assert.Equal(1, CharacterAssets.selected_level);
@@ -68,14 +56,14 @@ namespace Game.Tests
         public void Two_versus_two_waits_until_four_joined_players_are_ready()
         {
             var host = ToCharacterSelection("Down", "A");
-            Press(host, 1, "Start", "A");
-            Press(host, 2, "Start", "A");
-            Assert.Contains("minimumVersusTexture", Press(host, 1, "A"));
-            Press(host, 3, "Start");
-            Press(host, 4, "Start", "A");
-            Assert.Contains("minimumVersusTexture", Press(host, 1, "A"));
-            Press(host, 3, "A");
-            string gui = Press(host, 1, "A");
+            Play.Press(host, 1, "Start", "A");
+            Play.Press(host, 2, "Start", "A");
+            Assert.Contains("minimumVersusTexture", Play.Press(host, 1, "A"));
+            Play.Press(host, 3, "Start");
+            Play.Press(host, 4, "Start", "A");
+            Assert.Contains("minimumVersusTexture", Play.Press(host, 1, "A"));
+            Play.Press(host, 3, "A");
+            string gui = Play.Press(host, 1, "A");
             Assert.Contains("levelTexturesVersusBig[0]", gui);
             Assert.DoesNotContain("minimumVersusTexture", gui);
         }
@@ -84,13 +72,13 @@ namespace Game.Tests
         public void B_steps_back_at_each_screen()
         {
             var host = ToCharacterSelection();
-            Assert.Contains("texture mainScreen", Press(host, 1, "B"));
-            Press(host, 1, "Start", "A");
-            Assert.Contains("freeForAllButton", Press(host, 1, "B"));
+            Assert.Contains("texture mainScreen", Play.Press(host, 1, "B"));
+            Play.Press(host, 1, "Start", "A");
+            Assert.Contains("freeForAllButton", Play.Press(host, 1, "B"));
             host = ToLevelSelection();
-            Assert.Contains("focusSmallTexture (500, 485", Press(host, 1, "A"));
-            Assert.Contains("focusTexture (", Press(host, 1, "B"));
-            Assert.Contains("joinTexture", Press(host, 1, "B"));
+            Assert.Contains("focusSmallTexture (500, 485", Play.Press(host, 1, "A"));
+            Assert.Contains("focusTexture (", Play.Press(host, 1, "B"));
+            Assert.Contains("joinTexture", Play.Press(host, 1, "B"));
         }
 
         [Fact]
@@ -99,7 +87,7 @@ namespace Game.Tests
             var host = Play.Start("MENU");
             host.Run("wait 2.5");
             Assert.False(Engine.QuitRequested);
-            Press(host, 1, "Back");
+            Play.Press(host, 1, "Back");
             Assert.True(Engine.QuitRequested);
         }
 
@@ -107,11 +95,11 @@ namespace Game.Tests
         public void Back_from_level_selection_opens_character_selection_afresh()
         {
             var host = ToLevelSelection();
-            string gui = Press(host, 1, "B");
+            string gui = Play.Press(host, 1, "B");
             Assert.Equal(4, gui.Split('\n').Count(l => l.Contains("joinTexture")));
-            Press(host, 1, "Start", "A");
-            Press(host, 3, "Start", "A");
-            Assert.Contains("levelTexturesBig[0]", Press(host, 1, "A"));
+            Play.Press(host, 1, "Start", "A");
+            Play.Press(host, 3, "Start", "A");
+            Assert.Contains("levelTexturesBig[0]", Play.Press(host, 1, "A"));
             Assert.Equal(new[] { C.Sherman, C.None, C.Nikolai, C.None }, CharacterAssets.last_character_types);
         }
 
@@ -121,12 +109,12 @@ namespace Game.Tests
             var host = Play.Start("MENU");
             host.Run("set CharacterAssets timeToReturnToSplash 1");
             host.Run("wait 2.5");
-            Press(host, 1, "Start", "A", "Start");
+            Play.Press(host, 1, "Start", "A", "Start");
             host.Run("wait 1.5");
             Assert.DoesNotContain("texture mainScreen", host.Run("gui"));
-            Press(host, 1, "A");
-            Press(host, 2, "Start", "A");
-            Press(host, 1, "A");
+            Play.Press(host, 1, "A");
+            Play.Press(host, 2, "Start", "A");
+            Play.Press(host, 1, "A");
             host.Run("wait 1.5");
             Assert.Contains("texture mainScreen", host.Run("gui"));
         }
@@ -137,13 +125,13 @@ namespace Game.Tests
             var host = Play.Start("MENU");
             host.Run("set Globals minBombsToSpawn 12");
             host.Run("wait 2.5");
-            Press(host, 1, "Start", "A", "Start", "A");
-            Press(host, 2, "Start", "A");
-            Press(host, 1, "A");
-            string gui = Press(host, 1, "A");
+            Play.Press(host, 1, "Start", "A", "Start", "A");
+            Play.Press(host, 2, "Start", "A");
+            Play.Press(host, 1, "A");
+            string gui = Play.Press(host, 1, "A");
             Assert.Contains("bombPileTexture[2] (597, 601, 85, 85) depth 0", gui);
             Assert.Contains("liveTextures[2] (608, 517, 64, 64) depth 0", gui);
-            Press(host, 1, "A", "A");
+            Play.Press(host, 1, "A", "A");
             Assert.Equal(12, Globals.min_bomb_piles);
             Assert.Equal(3, Globals.max_lives);
         }

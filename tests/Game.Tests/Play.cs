@@ -32,6 +32,19 @@ namespace Game.Tests
             return value;
         }
 
+        // Each button pressed and released on the pad, as a player taps it; returns what is drawn then.
+        public static string Press(Host host, int pad, params string[] buttons)
+        {
+            foreach (string b in buttons)
+            {
+                host.Run("press " + pad + " " + b);
+                host.Run("wait 0.1");
+                host.Run("release " + pad + " " + b);
+                host.Run("wait 0.1");
+            }
+            return host.Run("gui");
+        }
+
         public static Host Start(string scene)
         {
             foreach (KeyValuePair<FieldInfo, object> pair in first)
