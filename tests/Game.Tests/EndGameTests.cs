@@ -107,8 +107,9 @@ namespace Game.Tests
             Host host = Match("1234", true);
             foreach (string stick in new[] { "1 -1 0", "2 0 -1", "3 0 -1", "4 1 0" }) host.Run("stick " + stick);
             host.Run("wait 3");
-            // all stop; the first of each team out comes back, the second is out for good
-            Walk(host, "1234", "0 0", "3");
+            // all stop; the first of each team out comes back (after respawnTime), the second is out for good
+            Walk(host, "1234", "0 0", "1");
+            for (int i = 0; i < 40 && !BombTests.Alive(1); i++) host.Run("wait 0.25");
             // one of each team left: Character_1 (red) and a blue one
             string[] left = Scene(host).Where(l => l.StartsWith("Character_")).Select(l => l.Split(' ')[0]).ToArray();
             Assert.Equal(2, left.Length);

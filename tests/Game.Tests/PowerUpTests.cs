@@ -33,16 +33,19 @@ namespace Game.Tests
         public void Walking_over_three_pieces_powers_up_then_Y_grabs_and_X_throws()
         {
             Host host = Match("debugModePowerUp true", "numberOfPuzzlePieces 20");
+            Vector3 landed = Player(1).transform.position;
             EndGameTests.Walk(host, "1", "0 1", "0.9");
+            Vector3 turn = Player(1).transform.position;
             EndGameTests.Walk(host, "1", "0.5 0.87", "0.6");
             host.Run("wait 0.2");
             Assert.Equal(1.5f, Player(1).transform.localScale.x, 3);
             Assert.Single(host.Run("scene").Split('\n'), l => l.StartsWith("Bomb "));
 
-            EndGameTests.Walk(host, "1", "-1 0", "0.3");
-            EndGameTests.Walk(host, "1", "0 -1", "1.2");
-            EndGameTests.Walk(host, "1", "1 0", "0.05");
-            EndGameTests.Walk(host, "2", "-1 0", "0.25");
+            // Back the way it came and round the pieces left, to the left of player 2 as it landed.
+            Vector3 two = Player(2).transform.position;
+            foreach (Vector3 to in new[] { turn, landed, new Vector3(landed.x, 0f, two.z), two - new Vector3(1.3f, 0f, 0f) })
+                BombTests.WalkTo(host, 1, to, 0.1f);
+            BombTests.Walk(host, 1, Vector3.right, 0.05f);
             host.Run("wait 0.2");
             EndGameTests.Press(host, "1", "Y");
             host.Run("wait 0.3");
