@@ -43,16 +43,7 @@ namespace UnityEngine
 
     public class Font : Object { }
 
-    public class TextAsset : Object
-    {
-        public string text { get; private set; }
-
-        public TextAsset(string name, string text)
-        {
-            this.name = name;
-            this.text = text;
-        }
-    }
+    public class TextAsset : Object { }
 
     public class AudioClip : Object
     {

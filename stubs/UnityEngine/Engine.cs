@@ -25,8 +25,6 @@ namespace UnityEngine
         public static List<GuiRecord> Gui = new List<GuiRecord>();
         public static Action<string> Output = Console.WriteLine;
         public static string DataPath = "Assets";
-        // Exceptions thrown by scripts: logged and passed over, as Unity does.
-        public static readonly List<Exception> Errors = new List<Exception>();
 
         public static IEnumerable<GameObject> Roots
         {
@@ -43,12 +41,6 @@ namespace UnityEngine
             scenes.Clear();
         }
 
-        public static void SetScreen(int width, int height)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
-
         // Wipes everything but the statics and the scene list; for a fresh run or a test.
         public static void Reset(int seed = 1)
         {
@@ -56,7 +48,6 @@ namespace UnityEngine
             pendingAdditive.Clear();
             pendingLevel = -1;
             destroys.Clear();
-            Errors.Clear();
             Gui.Clear();
             QuitRequested = false;
             MakingAssets = false;
@@ -256,8 +247,8 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
+                // logged and passed over, as Unity does
                 Exception inner = e.InnerException;
-                Errors.Add(inner);
                 Output(inner.GetType().Name + ": " + inner.Message + " (" + m.GetType().Name + "." + method + ")" + Environment.NewLine + inner.StackTrace);
             }
         }
@@ -306,15 +297,9 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; internal set; }
-        public static int height { get; internal set; }
+        public static int width { get { return 1280; } }
+        public static int height { get { return 720; } }
         public static bool showCursor { get; set; }
-
-        static Screen()
-        {
-            width = 1280;
-            height = 720;
-        }
     }
 
     public static class Input
