@@ -439,6 +439,13 @@ public class CharacterAssets : MonoBehaviour {
 			selectionCursor.GetComponent<SelectionCursor>().Init(i,this.characterCursorGUITextures[i],this.characterCursorReadyGUITextures[i],false,false,false,false,false,true,scale_factor);
 		}
 		//begin loading the level
+		BeginLevel();
+	}
+	
+	//
+	// Adds the level scene, or in TEST_SCENE, which holds the level, enables the grid generator
+	//
+	void BeginLevel(){
 		if(Application.loadedLevelName != "TEST_SCENE"){
 			Application.LoadLevelAdditive("LEVEL_ONE");
 		}else{
@@ -803,14 +810,9 @@ public class CharacterAssets : MonoBehaviour {
 			}
 		}
 		// After a rematch or a skipped selection there is no loading screen to start the level, so
-		// the level is loaded here as the loading screen does, or in TEST_SCENE the grid generator enabled.
+		// the level is begun here as the loading screen does.
 		if(this.skipCharacterSelection || rematch){
-			if(rematch && Application.loadedLevelName != "TEST_SCENE"){
-				Application.LoadLevelAdditive("LEVEL_ONE");
-			}else{
-				Generate g = GameObject.Find("Grid_Creator").GetComponent<Generate>();
-				g.enabled = true;
-			}
+			BeginLevel();
 		}
 		Globals.SetCountDownTimer((float)Screen.height/((float)this.backgroundTexture.height));
 	}
