@@ -18,7 +18,7 @@ namespace XInputDotNetPure
     public struct GamePadButtons
     {
         internal HashSet<string> held;
-        ButtonState Get(string name) { return held != null && held.Contains(name) ? ButtonState.Pressed : ButtonState.Released; }
+        ButtonState Get(string name) { return GamePad.Held(held, name); }
         public ButtonState A { get { return Get("A"); } }
         public ButtonState B { get { return Get("B"); } }
         public ButtonState X { get { return Get("X"); } }
@@ -34,7 +34,7 @@ namespace XInputDotNetPure
     public struct GamePadDPad
     {
         internal HashSet<string> held;
-        ButtonState Get(string name) { return held != null && held.Contains(name) ? ButtonState.Pressed : ButtonState.Released; }
+        ButtonState Get(string name) { return GamePad.Held(held, name); }
         public ButtonState Up { get { return Get("Up"); } }
         public ButtonState Down { get { return Get("Down"); } }
         public ButtonState Left { get { return Get("Left"); } }
@@ -73,6 +73,11 @@ namespace XInputDotNetPure
         public static readonly PadState[] Pads = { new PadState(), new PadState(), new PadState(), new PadState() };
         // The last SetVibration of each pad (left, right motor).
         public static readonly float[,] Vibration = new float[4, 2];
+
+        internal static ButtonState Held(HashSet<string> held, string name)
+        {
+            return held != null && held.Contains(name) ? ButtonState.Pressed : ButtonState.Released;
+        }
 
         public static GamePadState GetState(PlayerIndex index)
         {
