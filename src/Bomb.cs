@@ -616,6 +616,16 @@ public class Bomb : MonoBehaviour
 				{
 					// BOOM!
 					destroyed.Set(true);
+					// The piece is spawned before the hit, while the tile still stands where it was.
+					for(int i = 0; i < Globals.power_up_tiles.Count; i++)
+					{
+						if(Globals.enable_power_up && Globals.power_up_tiles[i] != null && temp_script != null &&
+							Globals.power_up_tiles[i] == temp_script.gameObject && !Globals.power_up_activated)
+						{
+							Globals.SpawnPiece(Globals.power_up_tiles[i]);
+						}
+					}
+
 					if(collision.gameObject.tag == "tile")
 					{
 						temp_script = collision.gameObject.GetComponent<Tile_Script>();
@@ -646,14 +656,6 @@ public class Bomb : MonoBehaviour
 						}
 					}
 
-					for(int i = 0; i < Globals.power_up_tiles.Count; i++)
-					{
-						if(Globals.enable_power_up && Globals.power_up_tiles[i] != null && temp_script != null &&
-							Globals.power_up_tiles[i] == temp_script.gameObject && !Globals.power_up_activated)
-						{
-							Globals.SpawnPiece(Globals.power_up_tiles[i]);
-						}
-					}
 						
 					// Every tile, wall or prop explosion triggers SetSuddenDeath.
 					Globals.SetSuddenDeath();

@@ -147,9 +147,10 @@ public class CharacterAssets : MonoBehaviour {
 		// and show_intro decide which screen this new scene opens on.
 		if(!skip_character_selection){
 			if(rematch){
-				// Rematch skips every menu and spawns the previous line-up straight away.
+				// Rematch skips every menu: the level is begun at once, and Update spawns the previous
+				// line-up once the level has loaded.
 				this.characterTypes = last_character_types;
-				InitCharacters();
+				BeginLevel();
 			}else{
 				this.numberOfPlayers = 4;
 				selected_level = 0;
@@ -809,15 +810,18 @@ public class CharacterAssets : MonoBehaviour {
 				CharacterAssets.character_four_tex[3] = playersNamesActive[3];
 			}
 		}
-		// After a rematch or a skipped selection there is no loading screen to start the level, so
-		// the level is begun here as the loading screen does.
-		if(this.skipCharacterSelection || rematch){
+		// After a skipped selection there is no loading screen to start the level, so the level is
+		// begun here as the loading screen does.
+		if(this.skipCharacterSelection){
 			BeginLevel();
 		}
 		Globals.SetCountDownTimer((float)Screen.height/((float)this.backgroundTexture.height));
 	}
 	
 	void Update(){
+		if(rematch && !skip_character_selection && Globals.load_finished){
+			InitCharacters();
+		}
 		// The main screen never times out.
 		if(!show_main_screen){
 			if(back_to_splash_timer){

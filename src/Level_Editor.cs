@@ -607,6 +607,8 @@ public class Level_Editor : MonoBehaviour
         }
         else
         {
+            // no props in this file, so none are kept from the last load
+            Prop_Data = null;
             Map_Columns = Map_Data.Split(new char[] { '\n' });
             if (Map_Columns[Map_Columns.Length - 1].Length <= 1)
             {

@@ -90,8 +90,9 @@ namespace Game.Tests
             Host host = Match("12", false, true);
             Walk(host, "1", "-1 0", "4");
             host.Run("wait 1");
-            string said = Press(host, "2", "Start") + host.Run("wait 1");
+            string said = Press(host, "2", "Start") + host.Run("wait 3");
             Assert.Contains("LOADED: level2", said);
+            Assert.DoesNotContain("Exception", said);
             string gui = host.Run("gui");
             Assert.DoesNotContain("endGuiFFABackground", gui);
             Assert.DoesNotContain("levelTextures", gui);

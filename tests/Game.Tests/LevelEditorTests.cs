@@ -69,13 +69,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Load_reads_older_cell_forms_and_the_props_part()
+        public void Load_reads_older_cell_forms_and_the_props_part_the_file_holds()
         {
-            Editor(Data("old", "2,1|1,x\n0|0|5,abc,1|2|0\n+\n0|3.6|0|tree\r\n3|0|0|wood"), "set Level_Editor LevelName old", "set Level_Editor Load true", "wait 0.05");
+            string data = Data("old", "2,1|1,x\n0|0|5,abc,1|2|0\n+\n0|3.6|0|tree\r\n3|0|0|wood");
+            Host host = Editor(data, "set Level_Editor LevelName old", "set Level_Editor Load true", "wait 0.05");
             Same(new[] { Cell(0, 0, 0), Cell(0, 0, 1), Cell(0, 0, 2), Cell(0, 1, 1), Cell(1, 0, 0) }, Tiles());
             Transform props = Ed.Find("Props");
             Assert.Equal(new[] { "tree", "wood" }, props.Cast<Transform>().Select(p => p.name));
             Same(new[] { Cell(0, 0, 3), Cell(0, 2, 0) }, props.Cast<Transform>().Select(p => p.position - Ed.position));
+
+            // a file without the props part loads without the props of the last
+            File.WriteAllText(data + "/Level Scripts/bare.txt", "0|0|0");
+            Run(host, "set Level_Editor LevelName bare", "set Level_Editor Load true", "wait 0.05");
+            Assert.Empty(Ed.Find("Props").Cast<Transform>());
         }
 
         [Fact]

@@ -73,6 +73,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void A_piece_a_bomb_brings_out_lies_where_the_tile_stood_and_is_picked_up()
+        {
+            // 60 of the top tiles hide a piece, the one that player 1 throws at among them
+            Host host = Match("numberOfPuzzlePieces 60");
+            EndGameTests.Press(host, "1", "X");
+            host.Run("wait 2");
+            GameObject piece = Engine.Roots.Single(g => g.tag == "puzzlepiece");
+            Assert.Equal(0f, piece.transform.position.y);
+            BombTests.WalkTo(host, 1, piece.transform.position, 0.3f);
+            host.Run("wait 0.2");
+            Assert.Equal(1, Script(1).power.GetPowers());
+        }
+
+        [Fact]
         public void Pieces_left_on_the_map_go_when_one_player_powers_up()
         {
             Host host = Match();
