@@ -318,7 +318,7 @@ public class Bomb : MonoBehaviour
 						// If facing away from the bomb changed the yaw by more than 90 degrees,
 						// the character is turned round and flies backward; otherwise it flies
 						// forward.
-						if(start1.y - end1.y > 90 || start1.y - end1.y < -90)
+						if(Mathf.DeltaAngle(end1.y, start1.y) > 90 || Mathf.DeltaAngle(end1.y, start1.y) < -90)
 						{
 							Globals.characters[i].transform.Rotate(new Vector3(0, 180, 0));
 							
@@ -506,7 +506,7 @@ public class Bomb : MonoBehaviour
 							Vector3 beginning1 = Globals.characters[i].transform.eulerAngles;
 							Vector3 end1 = new Vector3(beginning1.x, Globals.characters[i].transform.eulerAngles.y, Globals.characters[i].transform.eulerAngles.z);
 							
-							if(start1.y - end1.y > 90 || start1.y - end1.y < -90)
+							if(Mathf.DeltaAngle(end1.y, start1.y) > 90 || Mathf.DeltaAngle(end1.y, start1.y) < -90)
 							{
 								Globals.characters[i].transform.Rotate(new Vector3(0, 180, 0));
 								

@@ -228,17 +228,16 @@ public class CharacterScript : MonoBehaviour {
 				bomb_script.transform.position = hand.position;
 			}
 			bomb_script.gameObject.layer = 12;
-		}
 		
-		if(!Globals.show_bomb)
-		{
-			bomb_script.transform.FindChild("bomb").renderer.enabled = false;
+			if(!Globals.show_bomb)
+			{
+				bomb_script.transform.FindChild("bomb").renderer.enabled = false;
+			}
+			else
+			{
+				bomb_script.transform.FindChild("bomb").renderer.enabled = true;
+			}
 		}
-		else
-		{
-			bomb_script.transform.FindChild("bomb").renderer.enabled = true;
-		}
-		
 		
 		game_enabled = true;
 	}
@@ -662,6 +661,13 @@ public class CharacterScript : MonoBehaviour {
 								
 								// Shows projector
 								bomb_script.ShowProjector(true);
+								
+								if(Globals.timed_bombs)
+								{
+									has_bomb = false;
+									next_bomb_elapsed = 0;
+									next_bomb_timer = true;
+								}
 								
 								// Sets bool to false to reset it
 								input.check_buttons[input.GetButtonValue(input.throwObject)] = false;
@@ -1233,7 +1239,7 @@ public class CharacterScript : MonoBehaviour {
 													Vector3 targetDir = Globals.characters[i].transform.position - transform.position;
 													Quaternion player_to_char_angle = Quaternion.LookRotation(targetDir);
 													// grabs angle from bunny
-													float bunny_angle = (transform.rotation.eulerAngles - player_to_char_angle.eulerAngles).y;
+													float bunny_angle = Mathf.DeltaAngle(player_to_char_angle.eulerAngles.y, transform.rotation.eulerAngles.y);
 													// Checks if the character is in the frotn
 													if(bunny_angle > -45 && bunny_angle < 45 && !grab_has_happened)
 													{
@@ -2309,7 +2315,7 @@ public class CharacterScript : MonoBehaviour {
 			
 			// A hit more than 90 degrees from the facing turns the player around and plays the
 			// hit-from-front reaction.
-			if(( our_rot.eulerAngles.y - other_rot.eulerAngles.y > 90 )||( our_rot.eulerAngles.y - other_rot.eulerAngles.y < -90))
+			if(( Mathf.DeltaAngle(other_rot.eulerAngles.y, our_rot.eulerAngles.y) > 90 )||( Mathf.DeltaAngle(other_rot.eulerAngles.y, our_rot.eulerAngles.y) < -90))
 			{
 				transform.Rotate(new Vector3(0,180,0));
 				PlaySoundByType(type,AudioManager.sherman_hit_front);

@@ -43,7 +43,7 @@ public class CursorScript : MonoBehaviour {
     public  void    InitPlayerPlacement(float _x) {
         Generate gen = GameObject.Find("Grid_Creator").GetComponent<Generate>();
         Vector3 offset = new Vector3(_x, 0, 0);
-        Ray ray = Camera.current.ScreenPointToRay(offset);
+        Ray ray = Camera.main.ScreenPointToRay(offset);
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, float.PositiveInfinity)) {
             if (hit.collider.tag == "water") {
@@ -67,7 +67,7 @@ public class CursorScript : MonoBehaviour {
         // screen space grows upward.
         Vector2 pos = cursor.Get_Pos();
         Vector3 offset = new Vector3(pos.x, Screen.height - pos.y, 0);
-        Ray ray = Camera.current.ScreenPointToRay(offset);
+        Ray ray = Camera.main.ScreenPointToRay(offset);
         RaycastHit hit;
         GameObject temp_tile;
         Tile_Script current_tile = null;
@@ -178,12 +178,13 @@ public class CursorScript : MonoBehaviour {
                 }
             }
         }
-        // If the ray missed entirely, hit is left unset, so hit.collider here would be null.
+        // If the ray missed entirely, hit is left unset and hit.collider is null, so the spawn
+        // falls back to a random top tile below.
         if (!success) {
-            if (hit.collider.gameObject.tag == "water" ||
+            if (hit.collider != null && (hit.collider.gameObject.tag == "water" ||
                 hit.collider.gameObject.tag == "prop" ||
                 hit.collider.gameObject.tag == "tile" ||
-                hit.collider.gameObject.transform.parent.gameObject.tag == "prop") {
+                hit.collider.gameObject.transform.parent.gameObject.tag == "prop")) {
                 // Casts again with no mask so the ground point is real, even if the first hit was
                 // on an excluded layer.
                 if (Physics.Raycast(ray, out hit, float.PositiveInfinity)) {
@@ -262,7 +263,7 @@ public class CursorScript : MonoBehaviour {
                     }
                     RayCastAtPosition(true);
                 }
-                if (elapsed < Globals.respawn_time) {
+                else if (elapsed < Globals.respawn_time) {
                     Move_Cursor();
 		            // The 0.5 s guard keeps the press that caused the death from also triggering a
 		            // spawn.

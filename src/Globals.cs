@@ -503,6 +503,7 @@ public class Globals : MonoBehaviour
 			camera_shake = true;
 			camera_shake_elapsed = 0.0f;
 			begin_transform = Camera.mainCamera.transform.position;
+			last_transform = begin_transform;
 		}
 		//
 		// Else we just set that we are rumbling
@@ -559,6 +560,7 @@ public class Globals : MonoBehaviour
 				GameObject go = Instantiate(piece_of_puzzle) as GameObject;
 				
 				go.transform.position = obj[i].transform.position;
+				power_up_pieces.Add(go);
 			}
 		}
 	}

@@ -26,9 +26,6 @@ namespace UnityEngine
 
         public static Camera mainCamera { get { return main; } }
 
-        // Nothing renders here, so the current camera is always the main one.
-        public static Camera current { get { return main; } }
-
         // Screen position in pixels, (0, 0) at the bottom left; the ray starts on the near plane.
         public Ray ScreenPointToRay(Vector3 position)
         {

@@ -88,6 +88,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void With_throw_on_release_the_next_bomb_comes_after_the_time_between_bombs()
+        {
+            Host host = Match("Globals throwOnRelease true");
+            Press(host, 1, "X");
+            host.Run("wait 0.1");
+            Assert.Single(Engine.Roots, g => g.name == "Bomb" && !g.GetComponent<Bomb>().thrown.Get());
+            host.Run("wait 1.2");
+            Assert.Equal(2, Engine.Roots.Count(g => g.name == "Bomb" && !g.GetComponent<Bomb>().thrown.Get()));
+        }
+
+        // Bomb calls SetHugeExplosion when a throw lands on a pile; two such blasts 0.1 s apart.
+        [Fact]
+        public void A_second_pile_blast_during_the_camera_shake_leaves_the_camera_back_home()
+        {
+            Host host = Match();
+            Vector3 home = Camera.main.transform.position;
+            CharacterScript thrower = Player(1).GetComponent<CharacterScript>();
+            thrower.SetHugeExplosion(Piles()[0].transform.position);
+            host.Run("wait 0.1");
+            Assert.NotEqual(home, Camera.main.transform.position);
+            thrower.SetHugeExplosion(Piles()[1].transform.position);
+            host.Run("wait 1");
+            Assert.Equal(home, Camera.main.transform.position);
+        }
+
+        [Fact]
         public void Job7_sudden_death_starts_once_the_set_number_of_top_tiles_is_reached()
         {
             // level1 has 66 top tiles

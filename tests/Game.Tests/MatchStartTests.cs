@@ -110,6 +110,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void A_player_who_starts_without_bombs_still_lands_and_walks()
+        {
+            var host = Play.Start("TEST_SCENE");
+            GameObject.Find("CharacterAssets").GetComponent<CharacterAssets>().characterHolderPrefabs[0].GetComponent<Properties>().currentBombs = 0;
+            host.Run("wait 5");
+            Vector3 start = At("Character_1");
+            host.Run("stick 1 0 1");
+            host.Run("wait 0.3");
+            Assert.True(At("Character_1").z > start.z + 0.8f, "moved from " + start + " to " + At("Character_1"));
+        }
+
+        [Fact]
         public void A_launch_lands_on_the_aimed_tile_and_stands_on_its_top()
         {
             var host = Play.Start("TEST_SCENE");

@@ -72,6 +72,20 @@ namespace Game.Tests
             Assert.False(Script(2).power.GetPoweredUp());
         }
 
+        // Facing straight ahead (yaw 0), with player 2 a little to the left (yaw about 350).
+        [Fact]
+        public void Y_grabs_a_player_just_left_of_straight_ahead()
+        {
+            Host host = Match();
+            for (int i = 0; i < 3; i++) PieceUnder(host, 1);
+            BombTests.Walk(host, 1, Vector3.forward, 0.1f);
+            Player(2).transform.position = Player(1).transform.position + new Vector3(-0.2f, 0f, 1.2f);
+            host.Run("wait 0.2");
+            EndGameTests.Press(host, "1", "Y");
+            host.Run("wait 0.3");
+            Assert.Equal(Player(1).transform.position.y + 3f, Player(2).transform.position.y, 1);
+        }
+
         [Fact]
         public void A_piece_a_bomb_brings_out_lies_where_the_tile_stood_and_is_picked_up()
         {
