@@ -305,7 +305,7 @@ namespace Example
                 shooter.minEmitting = 4;
                 shooter.maxEmitting = 8;
                 shooter.gibLife = 2f;
-                shooter.emitSpeed = 400f;
+                shooter.emitSpeed = 6.67f;
                 shooter.birthDelay = 0.02f;
                 shooter.fadingSpeed = 0.1f;
                 shooter.spawnOffset = 0.3f;

@@ -63,6 +63,10 @@ public class BombPickup : MonoBehaviour
 			}
 		}
 		
+		// An emptied pile has already left the lists, so the tile check below must not remove it again.
+		if(num_bombs.Get() == 0)
+			return;
+		
         Vector3 pos = gameObject.transform.position;
         Ray ray = new Ray(pos, Vector3.down);
         RaycastHit hit;

@@ -20,14 +20,13 @@ public class Dizzy : MonoBehaviour {
         if (game_enabled) {
             // playerIndex is 1-based here, so the index is shifted down by one.
             if (Globals.confused[playerIndex - 1]) {
-                // The rotation only runs on the frame the marker appears, because enabling the
-                // renderer stops this branch on later frames.
+                // The marker is shown on the first frame and spins on every frame while confused.
                 if (!transform.renderer.enabled) {
                     transform.renderer.enabled = true;
-                    transform.Rotate(Vector3.up * verticalRotation * Time.deltaTime);
-                    transform.Rotate(Vector3.right * horizontalRotation * Time.deltaTime);
                     AudioManager.checked_tweet = false;
                 }
+                transform.Rotate(Vector3.up * verticalRotation * Time.deltaTime);
+                transform.Rotate(Vector3.right * horizontalRotation * Time.deltaTime);
             }
             else if (transform.renderer.enabled) {
                 transform.renderer.enabled = false;

@@ -45,10 +45,11 @@ public class GibShooter : MonoBehaviour {
 			Debug.Log("No explosion prefabs specified.");
 			useExplosion = false;
 		}
-		// With no prefabs the emitter destroys itself at once, so SpawnGib never indexes an empty
-		// list.
+		// With no prefabs the emitter stops spawning and destroys itself, so the Update that still
+		// runs before the destroy takes effect never indexes an empty list.
 		if(gibPrefabs.Count == 0){
 			Debug.Log("No gib prefabs specified, stupid. Commencing selfdestruct sequence.");
+			canSpawn = false;
 			SelfDestruct();
 		}
 		if(birthDelay < 0){birthDelay = 0;}
@@ -107,7 +108,7 @@ public class GibShooter : MonoBehaviour {
         tempGib.AddComponent("GibCollision");
         tempGib.layer = 11;
         //move the gib forward and name it properly
-		tempGib.rigidbody.velocity = transform.forward * emitSpeed * Time.deltaTime;
+		tempGib.rigidbody.velocity = transform.forward * emitSpeed;
 		tempGib.name = "gib_" + gibList.Count;
 		gibList.Add(tempGib);//add this gib to the list
 	}

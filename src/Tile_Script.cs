@@ -239,17 +239,18 @@ public class Tile_Script : MonoBehaviour {
 
 	/// <summary>
 	/// The index counts grass prefabs first and dirt after them. With 3 grass and 2 dirt tiles,
-	/// Dirt_Tiles[1] gives 4. Returns -1 when no material matches.
+	/// Dirt_Tiles[1] gives 4. Returns -1 when no material matches. The material getters give
+	/// copies, so the names are compared, which Set_Tile keeps equal to the prefab's.
 	/// </summary>
 	public int Prefab_Nr(){
 		for(int i=0; i<Grass_Tiles.Length + Dirt_Tiles.Length; i++){
 			if(i < Grass_Tiles.Length){
-				if(gameObject.renderer.material == Grass_Tiles[i].renderer.material){
+				if(gameObject.renderer.material.name == Grass_Tiles[i].renderer.material.name){
 					id.Set_Prefab_Nr(i);
 					return i;
 				}
 			}
-			else if(gameObject.renderer.material == Dirt_Tiles[i-Grass_Tiles.Length].renderer.material){
+			else if(gameObject.renderer.material.name == Dirt_Tiles[i-Grass_Tiles.Length].renderer.material.name){
 				id.Set_Prefab_Nr(i);
 				return i;
 			}
@@ -648,7 +649,8 @@ public class Tile_Script : MonoBehaviour {
 		if(mash_collider == null){
 			mash_collider =  gameObject.GetComponent(typeof(MeshCollider)) as MeshCollider;
 		}
-			mash_collider.sharedMesh.Clear();
+			// The collider may hold the Default_Tile's mesh, which other tiles share, so it is
+			// replaced, not cleared.
 			mash_collider.sharedMesh = Instantiate(_mesh) as Mesh;
 			mash_collider.sharedMesh.name = _mesh.name;
 			mash_collider.convex = true;
@@ -902,25 +904,26 @@ public class Tile_Script : MonoBehaviour {
 
 	/// <summary>
 	/// With Random_Pos_Offset set, the tile may rise into one of the six neighbouring cells. It
-	/// sinks again if that cell is out of bounds or already has a layer-10 tile.
+	/// sinks again if that cell is out of bounds or already has a layer-10 tile. The cell is
+	/// checked before the tile moves there, so the tile itself does not count.
 	/// </summary>
 	public void Float_Up(){
 		counter = 0f;
 		floating = true;
 		if(gen.Random_Pos_Offset){
-			gameObject.transform.position = Get_Random_Float_Pos();
-			if(!gen.Check_Within_Bounds(gameObject.transform.position, false)){
+			Vector3 float_pos = Get_Random_Float_Pos();
+			if(!gen.Check_Within_Bounds(float_pos, false)){
 				Float_Down();
 			}
-			else if(Check_Tile_Occupied(gameObject.transform.position)){
+			else if(Check_Tile_Occupied(float_pos)){
 				Float_Down();
 			}
 			else if(gen.Drift_Up_n_Down){
-				gameObject.transform.position = new Vector3(gameObject.transform.position.x, -0.5f, gameObject.transform.position.z);
+				gameObject.transform.position = new Vector3(float_pos.x, -0.5f, float_pos.z);
 				Drift_Up();
 			}
 			else {
-				gameObject.transform.position = new Vector3(gameObject.transform.position.x, 0f, gameObject.transform.position.z);
+				gameObject.transform.position = new Vector3(float_pos.x, 0f, float_pos.z);
 			}
 		}
 		else{
@@ -1013,15 +1016,11 @@ public class Tile_Script : MonoBehaviour {
 			RaycastHit Hit_Down;
 			int layer = (1 << 10);
 			
-			// Both branches return, so only side 0 is ever tested.
 			if(Physics.Raycast(Ray_Down, out Hit_Down, Mathf.Infinity, layer)){
 				return true;
 			}	
-			else {
-				return false;
-			}
 		}
-		return true;
+		return false;
 	}
 
 	public bool Check_Tile_Occupied(Vector3 _pos){
@@ -1031,7 +1030,8 @@ public class Tile_Script : MonoBehaviour {
 		RaycastHit Hit_Down;
 		int layer = (1 << 10);
 		
-		if(Physics.Raycast(Ray_Down, out Hit_Down, Mathf.Infinity, layer)){
+		// This tile, parked below its own cell, does not occupy it.
+		if(Physics.Raycast(Ray_Down, out Hit_Down, Mathf.Infinity, layer) && Hit_Down.collider.gameObject != gameObject){
 			return true;
 		}	
 		else {

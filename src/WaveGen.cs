@@ -22,12 +22,12 @@ public class WaveGen : MonoBehaviour {
 
 	void SpawnWave()
 	{
-		// A collider width of 10 gives x between -5 and 5.
-		Vector3 pos = new Vector3(Random.Range(-transform.collider.bounds.size.x/2,
-				transform.collider.bounds.size.x/2),
+		// A collider width of 10 centred on x 20 gives x between 15 and 25.
+		Vector3 pos = new Vector3(Random.Range(transform.collider.bounds.min.x,
+				transform.collider.bounds.max.x),
 			0,
-			Random.Range(-transform.collider.bounds.size.z/2,
-				transform.collider.bounds.size.z/2));
+			Random.Range(transform.collider.bounds.min.z,
+				transform.collider.bounds.max.z));
 		GameObject wave = Instantiate(wavePrefab, pos, wavePrefab.transform.rotation) as GameObject;
 		// Count is read before Add, so names run wave_0, wave_1 and so on.
 		wave.name = "wave_" + waveList.Count;

@@ -162,6 +162,21 @@ namespace Game.Tests
             Assert.Contains(Piles(), p => p.transform.position != where && p.GetComponent<BombPickup>().num_bombs.Get() == 3);
         }
 
+        // With Random_Pos_Offset a sunk tile rises into its own cell or a free one beside it, not onto a live tile.
+        [Fact]
+        public void A_sunk_tile_with_Random_Pos_Offset_rises_again_where_no_tile_stands()
+        {
+            Host host = Match("Grid_Creator end_game true", "Grid_Creator Random_Pos_Offset true");
+            Press(host, 1, "X");
+            host.Run("wait 1.5");
+            Tile_Script tile = Tiles().Single(t => t.status.IsDestroyed());
+            for (int i = 0; i < 120 && tile.transform.position.y != 0f; i++) host.Run("wait 0.5");
+
+            Assert.Equal(0f, tile.transform.position.y);
+            Vector3 at = tile.transform.position;
+            Assert.DoesNotContain(Tiles(), t => t != tile && !t.status.IsDestroyed() && new Vector3(t.transform.position.x - at.x, 0f, t.transform.position.z - at.z).magnitude < 0.1f);
+        }
+
         [Fact]
         public void A_sunk_tile_drifts_back_up_over_Drift_Time_and_sinks_again()
         {

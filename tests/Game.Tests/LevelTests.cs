@@ -145,5 +145,17 @@ namespace Game.Tests
             foreach (Vector3 outside in new[] { Cell(-1, 0, 0), Cell(-1, 1, 0), Cell(0, -1, 0), Cell(0, 4, 0), Cell(3, 1, 0), Cell(3, 2, 0) })
                 Assert.False(gen.Check_Within_Bounds(outside, false), "in: " + outside);
         }
+
+        // A wave generator placed away from the origin spreads its waves over its own collider.
+        [Fact]
+        public void Waves_lie_within_the_collider_of_a_wave_generator_placed_elsewhere()
+        {
+            Host host = Play.Start("TEST_SCENE");
+            host.Run("wait 0.1");
+            GameObject waves = Object.Instantiate(GameObject.Find("waves"), new Vector3(100f, 0f, 100f), Quaternion.identity) as GameObject;
+            Bounds area = waves.collider.bounds;
+            Assert.Equal(12, waves.transform.childCount);
+            Assert.All(waves.transform.Cast<Transform>(), w => Assert.True(w.position.x >= area.min.x && w.position.x <= area.max.x && w.position.z >= area.min.z && w.position.z <= area.max.z, w.name + " at " + w.position));
+        }
     }
 }
