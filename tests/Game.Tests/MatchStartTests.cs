@@ -114,7 +114,7 @@ namespace Game.Tests
         {
             var host = Play.Start("TEST_SCENE");
             GameObject.Find("CharacterAssets").GetComponent<CharacterAssets>().characterHolderPrefabs[0].GetComponent<Properties>().currentBombs = 0;
-            host.Run("wait 5");
+            Assert.DoesNotContain("Exception", host.Run("wait 5"));
             Vector3 start = At("Character_1");
             host.Run("stick 1 0 1");
             host.Run("wait 0.3");
