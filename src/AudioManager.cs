@@ -379,6 +379,7 @@ public class AudioManager : MonoBehaviour
                 StopSound(_source, "3D");
             }
 
+            _source.transform.position = _pos;
             _source.audio.Play();
 
             DebugAudio(_source.name, "3D", true);
@@ -441,6 +442,12 @@ public class AudioManager : MonoBehaviour
     //stop with fade
     public static void StopSoundWithFade(GameObject _source, string _dim)
     {
+        // a fade still running is finished first, so its sound is stopped and gets its volume back
+        if (fade_timer)
+        {
+            StopSound(fade_object, "2D");
+            fade_object.audio.volume = fade_volume;
+        }
         fade_used = false;
         fade_timer = true;
         fade_elapsed = 0;
@@ -508,11 +515,10 @@ public class AudioManager : MonoBehaviour
         {
             fade_elapsed += Time.deltaTime;
 
-            // The volume drops by a fixed amount per frame, so the fade is only linear over
-            // fade_max seconds at 30 frames per second. For example, with fade_max = 2 and a start
-            // volume of 0.6, each frame subtracts 0.01. At higher frame rates the volume reaches 0
-            // before the time is up.
-            fade_object.audio.volume -= fade_volume / (30 * fade_max);
+            // The volume drops in step with the frame time, so it reaches 0 as fade_max seconds
+            // pass at any frame rate. For example, with fade_max = 2 and a start volume of 0.6, a
+            // frame of 1/30 second subtracts 0.01.
+            fade_object.audio.volume -= fade_volume * Time.deltaTime / fade_max;
 
             if (fade_elapsed > fade_max)
             {

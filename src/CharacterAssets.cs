@@ -96,7 +96,7 @@ public class CharacterAssets : MonoBehaviour {
 	private bool[] player_ready = new bool[1];
 	private Rect[] char_rects = new Rect[4],sil_rects = new Rect[4],num_player_rects = new Rect[3];
 	private int[] num_players = new int[3]{2,3,4};
-	private float scale = Screen.width*.0005f;
+	private float scale;
 	
 
 	private string[] character_types = new string[4] {"Sherman","Helmut","Nikolai","Louis"};
@@ -137,6 +137,7 @@ public class CharacterAssets : MonoBehaviour {
 		// Ratio that fits the background to the screen height; every menu size is multiplied by
 		// it. A 2160-pixel-high background on a 1080-pixel screen gives 0.5.
 		this.scale_factor = Screen.height/ ((float)this.backgroundTexture.height);
+		this.scale = Screen.width*.0005f;
 		CharacterAssets.num_players_joined = 0;
 		CharacterAssets.skip_character_selection = this.skipCharacterSelection;
 	
@@ -172,6 +173,9 @@ public class CharacterAssets : MonoBehaviour {
 						// selection instead of the intro.
 						back_to_level_select = true;
 					}else{
+						// No intro plays here; left set, OnGUI would find no movie playing and open
+						// the main screen over character selection.
+						show_intro = false;
 						InitCharacterSelection("FFA");
 						back_to_level_select = true;
 					}
@@ -180,7 +184,8 @@ public class CharacterAssets : MonoBehaviour {
 		}else{
 			
 			// Without character selection, nothing waits for a loading screen, so loading is
-			// marked finished at once.
+			// marked finished at once. No intro plays either, so OnGUI must not open the main screen.
+			show_intro = false;
 			two_versus_two = twoVersusTwoWithoutCharacterSelect;
 			Globals.loading_screen_active = false;
 			Globals.load_finished = true;

@@ -430,12 +430,13 @@ public class CreateGUI : MonoBehaviour {
 	void OnGUI() {
 		if (game_enabled) {
 			
-			if (!Globals.no_hud) {
+			// Local HUD scale, proportional to screen height: on a 1080-pixel screen it is
+			// 0.756. The new scoreboards and the bomb grow offset use Globals.scale_factor
+			// instead, so they scale separately; the old scoreboard's logo, buttons and slots use
+			// this one, so it is set with the HUD off as well.
+			scale_factor = (Screen.height * 0.0007f);
 			
-				// Local HUD scale, proportional to screen height: on a 1080-pixel screen it is
-				// 0.756. The scoreboard and the bomb grow offset use Globals.scale_factor instead,
-				// so they scale separately.
-				scale_factor = (Screen.height * 0.0007f);
+			if (!Globals.no_hud) {
 				
 				Rect tag_position = new Rect(0f, 0f, 0f, 0f);
 				

@@ -120,7 +120,8 @@ public class KillMessage : MonoBehaviour {
 
                     playerTagsLeft = playerTagsBlue;
                 }
-                GUI.DrawTexture(middle, GetTextureByType(type_suicide, playerTagsLeft));
+                // Shifted half a width right as in free-for-all, so the overlay fits on its left.
+                GUI.DrawTexture(new Rect(middle.x + middle.width * 0.5f, middle.y, middle.width, middle.height), GetTextureByType(type_suicide, playerTagsLeft));
                 GUI.DrawTexture(new Rect(killIconPos.x - middle.width * 0.5f, killIconPos.y, killIconPos.width, killIconPos.height), suicideOverlay);
             }
             else

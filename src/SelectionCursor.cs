@@ -63,10 +63,10 @@ public class SelectionCursor : MonoBehaviour {
     private int character_chosen_index = -1;
 
     /// <summary>
-    /// Field initializer, evaluated when the component is created. Example: at 1080 px screen
-    /// height, scale = 1.08.
+    /// Set in Init, as the engine gives no screen size while the component is created. Example: at
+    /// 1080 px screen height, scale = 1.08.
     /// </summary>
-    private float scale = Screen.height * 0.001f;
+    private float scale;
 
     /// <summary>
     /// Thumb-stick latch. It is cleared after one stick step and set again only when the stick
@@ -132,6 +132,7 @@ public class SelectionCursor : MonoBehaviour {
 
 
         // textures of the cursors
+        scale = Screen.height * 0.001f;
         speed = 3f * scale;
         selectionCursorGUI = _cursor_texture;
         selectionCursorReadyGUI = _cursor_ready_texture;

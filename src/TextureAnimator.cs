@@ -27,6 +27,8 @@ public class TextureAnimator : MonoBehaviour
 			currFrame = Random.Range(0, frames.Length);
 			// Frames left from the random start to the end of the array, always at least 1.
 			offset_range = frames.Length - currFrame;
+			// The first pass counts from now, so it starts on the random frame whenever this spawns.
+			random_offset_time = -(int)(Time.time * framesPerSecond);
 			renderer.material.SetTexture("_MainTex", frames[currFrame]);
 		}
 		else
@@ -73,8 +75,8 @@ public class TextureAnimator : MonoBehaviour
 				{
 					first_cycle = false;
 					// Adds a time offset so the normal cycle resumes near frame 0 once the tail of
-					// the array has played.
-					random_offset_time = frames.Length - offset_range + 1;
+					// the array has played, whatever the clock reads now.
+					random_offset_time = frames.Length - (int)(Time.time * framesPerSecond) % frames.Length;
 				}
 			}
 			else

@@ -26,10 +26,11 @@ namespace Game.Tests
         }
 
         // From the menu as the players would: the mode, the pads joined, the level, the fewest lives.
-        static Host Match(string pads, bool versus, bool level2 = false)
+        static Host Match(string pads, bool versus, bool level2 = false, params string[] globals)
         {
             Host host = Play.Start("MENU");
             host.Run("set AudioManager showDebugInConsole true");
+            foreach (string g in globals) host.Run("set Globals " + g);
             host.Run("wait 2.5");
             Press(host, "1", "Start");
             if (versus) Press(host, "1", "Down");
@@ -100,6 +101,17 @@ namespace Game.Tests
             string[] scene = Scene(host);
             Assert.Contains("  Sherman", scene[Array.FindIndex(scene, l => l.StartsWith("Character_1 ")) + 1]);
             Assert.Contains("  Helmut", scene[Array.FindIndex(scene, l => l.StartsWith("Character_2 ")) + 1]);
+        }
+
+        [Fact]
+        public void The_old_end_screen_with_the_HUD_off_keeps_its_size()
+        {
+            Host host = Match("12", false, false, "doNotShowHud true", "enableOldGuiEndScreen true");
+            Walk(host, "1", "-1 0", "4");
+            host.Run("wait 2");
+            string gui = host.Run("gui");
+            Assert.DoesNotContain("lifeTextures", gui);
+            Assert.Contains("texture logoTexture (382, 22, 516, 129)", gui);
         }
 
         [Fact]

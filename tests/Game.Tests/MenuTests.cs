@@ -120,6 +120,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void With_mode_selection_skipped_character_selection_opens_without_the_main_screen()
+        {
+            var host = Play.Start("MENU");
+            host.Run("set CharacterAssets skipModeSelection true");
+            host.Run("wait 0.5");
+            string gui = host.Run("gui");
+            Assert.Equal(4, gui.Split('\n').Count(l => l.Contains("joinTexture")));
+            Assert.DoesNotContain("texture mainScreen", gui);
+            Assert.Equal(4, GameObject.Find("CharacterAssets").transform.childCount);
+        }
+
+        [Fact]
         public void Options_open_on_the_values_in_force()
         {
             var host = Play.Start("MENU");
