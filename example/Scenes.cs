@@ -40,7 +40,6 @@ namespace Example
 
         public static void BuildTest()
         {
-            CharacterAssets.show_intro = false;
             MenuObjects(true);
             LevelObjects(false);
             AddCamera(new Vector3(0f, 15f, -12f));
