@@ -55,6 +55,7 @@ namespace Game.Tests
         static Tile_Script[] Tiles() { return GameObject.Find("Grid_Creator").transform.Find("Tiles").Cast<Transform>().Select(t => t.GetComponent<Tile_Script>()).ToArray(); }
         static int LiveTiles() { return Tiles().Count(t => !t.status.IsDestroyed()); }
         static GameObject[] Piles() { return Engine.Roots.Where(g => g.name == "BombPile").ToArray(); }
+        static int HeldBombs() { return Engine.Roots.Count(g => g.name == "Bomb" && !g.GetComponent<Bomb>().thrown.Get()); }
         static int HudBombs(Host host) { return host.Run("gui").Split('\n').Count(l => l.StartsWith("texture bombTextures") && l.Contains("(15, ")); }
 
         // Player 1 walks up to player 2 and drops a bomb at its feet (B); it goes off 0.5 s later.
@@ -93,9 +94,9 @@ namespace Game.Tests
             Host host = Match("Globals throwOnRelease true");
             Press(host, 1, "X");
             host.Run("wait 0.1");
-            Assert.Single(Engine.Roots, g => g.name == "Bomb" && !g.GetComponent<Bomb>().thrown.Get());
+            Assert.Equal(1, HeldBombs());
             host.Run("wait 1.2");
-            Assert.Equal(2, Engine.Roots.Count(g => g.name == "Bomb" && !g.GetComponent<Bomb>().thrown.Get()));
+            Assert.Equal(2, HeldBombs());
         }
 
         // Bomb calls SetHugeExplosion when a throw lands on a pile; two such blasts 0.1 s apart.
