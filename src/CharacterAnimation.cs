@@ -22,9 +22,7 @@ public class CharacterAnimation : MonoBehaviour
 	public void SetMixingTransform(string _name, string _path)
 	{
 		// Path is searched from this object, not from the animated child.
-		Transform a = transform.Find(_path);
-	
-		path.animation[_name].AddMixingTransform(a);
+		path.animation[_name].AddMixingTransform(transform.Find(_path));
 	}
 	
 	public void SetAnimationLayer(string _name, int _layer)
