@@ -387,8 +387,6 @@ public class CharacterInput : MonoBehaviour {
     /// </summary>
     public Quaternion GetRightThumbstickRotation()
     {
-        Quaternion dir = Quaternion.LookRotation(GetRightDirection());
-
-        return dir;
+        return Quaternion.LookRotation(GetRightDirection());
     }
 }
