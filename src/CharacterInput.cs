@@ -317,7 +317,7 @@ public class CharacterInput : MonoBehaviour {
         bool check_z = false;
         // Copy of the stored direction taken before it is overwritten below; the rejected axes
         // fall back to it.
-        Vector3 v2 = last_left_direction;
+        Vector3 previous_direction = last_left_direction;
 
         //check diffenrece between x axis
         float distance_x = last_left_direction.x - dir.x;
@@ -329,7 +329,7 @@ public class CharacterInput : MonoBehaviour {
         else
         {
             last_left_direction.x = dir.x;
-            dir.x = v2.x;
+            dir.x = previous_direction.x;
         }
 
         //check diffenrece between z axis
@@ -342,7 +342,7 @@ public class CharacterInput : MonoBehaviour {
         else
         {
             last_left_direction.z = dir.z;
-            dir.z = v2.z;
+            dir.z = previous_direction.z;
         }
 
         //if the last direction is Vector3 null
@@ -361,11 +361,11 @@ public class CharacterInput : MonoBehaviour {
             //check if need use not distance clamped values
             if (!check_x)
             {
-                dir.x = v2.x;
+                dir.x = previous_direction.x;
             }
             if (!check_z)
             {
-                dir.z = v2.z;
+                dir.z = previous_direction.z;
             }
             
             //create quaternion
@@ -375,7 +375,7 @@ public class CharacterInput : MonoBehaviour {
         {
            
             //the values returned are diferent than zero but the thumbstick has not property changed
-            dir_to_return = Quaternion.LookRotation(v2); 
+            dir_to_return = Quaternion.LookRotation(previous_direction); 
         }
         
 
