@@ -315,8 +315,7 @@ public class CharacterScript : MonoBehaviour {
 	{
 		Vector3 targetDir = new Vector3(0,transform.position.y,0) - new Vector3(transform.position.x, transform.position.y , transform.position.z);
 		
-		Quaternion world_rot = Quaternion.LookRotation(targetDir);
-		return world_rot;
+		return Quaternion.LookRotation(targetDir);
 	}
 	
 	/// <summary>
