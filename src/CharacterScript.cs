@@ -815,11 +815,10 @@ public class CharacterScript : MonoBehaviour {
 						
 						// Was having velocity problems, reset the velocity to zero
 						// Sometimes it worked... sometimes it didn't. now works.
-						Vector3 _temp_v = rigidbody.velocity;
 						// Only when the player is falling: the bomb's velocity is set to the
 						// player's vertical speed so it falls with them instead of keeping its old
 						// motion.
-						if(_temp_v.y<0)
+						if(rigidbody.velocity.y<0)
 						{
 							bomb_script.rigidbody.velocity = new Vector3(0,rigidbody.velocity.y,0);
 						}
