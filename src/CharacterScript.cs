@@ -1433,16 +1433,12 @@ public class CharacterScript : MonoBehaviour {
 										{
 											// Rotates the player so their forward position is towards the wall
 											Vector3 targetDir = -transform.position + hit.collider.gameObject.transform.position;
-											Quaternion world_rot = Quaternion.LookRotation(targetDir);
-											Vector3 world_rot_eu = transform.eulerAngles;
-											new_rot = new Vector3(world_rot_eu.x, transform.eulerAngles.y, transform.eulerAngles.z);
+											new_rot = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
 											
-											world_rot = Quaternion.LookRotation(targetDir);
-											transform.rotation = world_rot;
+											transform.rotation = Quaternion.LookRotation(targetDir);
 											
 											// sets the rotation againt in euler angles
-											Vector3 world_rot_euler = transform.eulerAngles;
-											_new_rot = new Vector3(world_rot_euler.x, transform.eulerAngles.y, transform.eulerAngles.z);
+											_new_rot = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
 											transform.eulerAngles = new Vector3(new_rot.x, _new_rot.y, new_rot.z);
 											
 											// DESTROY ASS PARTICLE
