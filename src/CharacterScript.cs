@@ -1315,8 +1315,8 @@ public class CharacterScript : MonoBehaviour {
 					RaycastHit ground_hit;
 					RaycastHit sphere_hit;
 					RaycastHit wall_cast_hit;
+					Vector3 old_rot;
 					Vector3 new_rot;
-					Vector3 _new_rot;
 					{
 					// These ones will disable the wall horseback
 					// Checks for a wall in front of the character
@@ -1433,13 +1433,13 @@ public class CharacterScript : MonoBehaviour {
 										{
 											// Rotates the player so their forward position is towards the wall
 											Vector3 targetDir = -transform.position + hit.collider.gameObject.transform.position;
-											new_rot = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
+											old_rot = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
 											
 											transform.rotation = Quaternion.LookRotation(targetDir);
 											
 											// sets the rotation againt in euler angles
-											_new_rot = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
-											transform.eulerAngles = new Vector3(new_rot.x, _new_rot.y, new_rot.z);
+											new_rot = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
+											transform.eulerAngles = new Vector3(old_rot.x, new_rot.y, old_rot.z);
 											
 											// DESTROY ASS PARTICLE
 											if(ass_particle != null)
