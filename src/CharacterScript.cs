@@ -1469,22 +1469,22 @@ public class CharacterScript : MonoBehaviour {
 							}
 							else
 							{
-								RaycastHit kill_hit;
-								if(Physics.Raycast(new Vector3(transform.position.x, transform.position.y+0.1f,transform.position.z),transform.forward ,out kill_hit,0.5f,mask))
+								RaycastHit ledge_hit;
+								if(Physics.Raycast(new Vector3(transform.position.x, transform.position.y+0.1f,transform.position.z),transform.forward ,out ledge_hit,0.5f,mask))
 								{
 									// With walk_up_ledge on, walking into a low wall steps the
 									// player up 0.5. This happens only for the top tile of a stack
 									// or for a prop.
-									if(kill_hit.collider.gameObject.tag == "wall"&&Globals.walk_up_ledge && input.GetLeftDirection() != Vector3.zero)
+									if(ledge_hit.collider.gameObject.tag == "wall"&&Globals.walk_up_ledge && input.GetLeftDirection() != Vector3.zero)
 									{
-										if(kill_hit.collider.gameObject.transform.parent.GetComponent<Tile_Script>() != null)
+										if(ledge_hit.collider.gameObject.transform.parent.GetComponent<Tile_Script>() != null)
 										{
-											if(kill_hit.collider.gameObject.transform.parent.GetComponent<Tile_Script>().neighbours.Is_Top())
+											if(ledge_hit.collider.gameObject.transform.parent.GetComponent<Tile_Script>().neighbours.Is_Top())
 											{
 												transform.position += new Vector3(0,0.5f,0);
 											}
 										}
-										else if(kill_hit.collider.gameObject.transform.parent.gameObject.tag=="prop")
+										else if(ledge_hit.collider.gameObject.transform.parent.gameObject.tag=="prop")
 										{
 											transform.position += new Vector3(0,0.5f,0);
 										}
