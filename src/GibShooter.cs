@@ -95,15 +95,12 @@ public class GibShooter : MonoBehaviour {
 	}
 	
 	void SpawnGib(){
-		int _gibCount = gibPrefabs.Count;
-		int _limitMin = 0;
-		int _index = Random.Range(_limitMin, _gibCount);
+		int _index = Random.Range(0, gibPrefabs.Count);
 		
 		Vector3 newPosition;//declare position temp variable so it fits random position offset
 		GameObject tempGib;//declare gib object
-		Vector3 tempPos = transform.position;
 		//compute offset and instantiate gib prefab
-		newPosition = new Vector3(Random.Range(tempPos.x - spawnOffset, transform.position.x + spawnOffset), transform.position.y, Random.Range(transform.position.z - spawnOffset, transform.position.z + spawnOffset));
+		newPosition = new Vector3(Random.Range(transform.position.x - spawnOffset, transform.position.x + spawnOffset), transform.position.y, Random.Range(transform.position.z - spawnOffset, transform.position.z + spawnOffset));
 		tempGib = Instantiate(gibPrefabs[_index], newPosition, transform.rotation) as GameObject;
         tempGib.AddComponent("GibCollision");
         tempGib.layer = 11;
