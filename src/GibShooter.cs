@@ -113,10 +113,10 @@ public class GibShooter : MonoBehaviour {
 	//randomize rotation upon each spawn
 	void RotateMe(){
 		// Integer Range: pitch and roll span -60 to 59, yaw 0 to 359.
-		int lowAngle = Random.Range(-60, 60);
-		int highAngle = Random.Range(0, 360);
-		int nineLowAngle = Random.Range(-60, 60);
-		myTransform.eulerAngles = new Vector3(lowAngle, highAngle, nineLowAngle);
+		int pitch = Random.Range(-60, 60);
+		int yaw = Random.Range(0, 360);
+		int roll = Random.Range(-60, 60);
+		myTransform.eulerAngles = new Vector3(pitch, yaw, roll);
 	}
 	
 	//destory this ASAP
