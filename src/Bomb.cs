@@ -335,8 +335,8 @@ public class Bomb : MonoBehaviour
 							_script.last_hit_animation = "flyforward";
 						}
 						
-						Vector3 ehhquestion_mark1 = Globals.characters[i].transform.eulerAngles;
-						end1 = new Vector3(ehhquestion_mark1.x, Globals.characters[i].transform.eulerAngles.y, Globals.characters[i].transform.eulerAngles.z);
+						Vector3 turned1 = Globals.characters[i].transform.eulerAngles;
+						end1 = new Vector3(turned1.x, Globals.characters[i].transform.eulerAngles.y, Globals.characters[i].transform.eulerAngles.z);
 						
 						// Thrower hitting themself, or a teammate in two-versus-two, counts as
 						// self impact and readies the rocket instead of stunning.
@@ -523,8 +523,8 @@ public class Bomb : MonoBehaviour
 								_script.last_hit_animation = "flyforward";
 							}
 							
-							Vector3 ehhquestion_mark1 = Globals.characters[i].transform.eulerAngles;
-							end1 = new Vector3(ehhquestion_mark1.x, Globals.characters[i].transform.eulerAngles.y, Globals.characters[i].transform.eulerAngles.z);
+							Vector3 turned1 = Globals.characters[i].transform.eulerAngles;
+							end1 = new Vector3(turned1.x, Globals.characters[i].transform.eulerAngles.y, Globals.characters[i].transform.eulerAngles.z);
 							
 							// With stun_yourself set, everyone in range, the thrower included, is
 							// stunned, ignoring teams and power-ups.
