@@ -264,7 +264,7 @@ public class Bomb : MonoBehaviour
 		// bomb is marked destroyed.
 		if(collision.gameObject.tag == "prop" && thrown.Get() && !destroyed.Get() && !ignore_bomb_col)
 		{	
-			bool bonus_devil_horns = false;
+			bool hit_enemy = false;
 		
 			for(int i = 0; i < Globals.characters.Length; i++)
 			{
@@ -365,7 +365,7 @@ public class Bomb : MonoBehaviour
 									
 									_self.stats.SetBombImpactOnEnemy();
 									
-									bonus_devil_horns = true;
+									hit_enemy = true;
 								}
 							} 
 							else 
@@ -378,7 +378,7 @@ public class Bomb : MonoBehaviour
 								
 								_self.stats.SetBombImpactOnEnemy();
 								
-								bonus_devil_horns = true;
+								hit_enemy = true;
 							}	
 						} 
 						else 
@@ -402,7 +402,7 @@ public class Bomb : MonoBehaviour
 			destroyed.Set(true);
 			
 			// Accuracy is counted once per bomb, only if at least one enemy was hit.
-			if(bonus_devil_horns)
+			if(hit_enemy)
 			{
 				_self.stats.SetAccuracy();
 			}
@@ -416,7 +416,7 @@ public class Bomb : MonoBehaviour
 			{
 				transform.position -= new Vector3(0, 0.2f, 0);
 				
-				bool bonus_devil_horns = false;
+				bool hit_enemy = false;
 				bool huge = false;
 				
 				Tile_Script temp_script = null;
@@ -556,7 +556,7 @@ public class Bomb : MonoBehaviour
 											
 											_self.stats.SetBombImpactOnEnemy();
 											
-											bonus_devil_horns = true;
+											hit_enemy = true;
 										}
 									} 
 									else 
@@ -571,7 +571,7 @@ public class Bomb : MonoBehaviour
 										
 										_self.stats.SetBombImpactOnEnemy();
 										
-										bonus_devil_horns = true;
+										hit_enemy = true;
 									}	
 								} 
 								else 
@@ -591,7 +591,7 @@ public class Bomb : MonoBehaviour
 								{
 									_self.stats.SetBombImpactOnEnemy();
 									_script.OnHit(_self.gameObject, _self.id, _self.type);
-									bonus_devil_horns = true;
+									hit_enemy = true;
 								}
 								else
 								{
@@ -660,7 +660,7 @@ public class Bomb : MonoBehaviour
 					// Every tile, wall or prop explosion triggers SetSuddenDeath.
 					Globals.SetSuddenDeath();
 					
-					if(bonus_devil_horns)
+					if(hit_enemy)
 					{
 						_self.stats.SetAccuracy();
 					}
