@@ -1100,7 +1100,7 @@ public class CreateGUI : MonoBehaviour {
 				// Linear decay per frame by range * deltaTime, which takes the amplitude from
 				// range * max to about 0 over max seconds. For example, with range 10 and max 0.5,
 				// it starts at 5 and loses 10 per second.
-				max_range -= (((float)Globals.portrait_shake_range / (Globals.portrait_shake_max / Time.deltaTime)) * Globals.portrait_shake_max);			
+				max_range -= ((Globals.portrait_shake_range / (Globals.portrait_shake_max / Time.deltaTime)) * Globals.portrait_shake_max);			
 							
 				// Resetting the amplitude, the offset and the first-shake flag here leaves the
 				// next ShakePortrait starting from rest.
