@@ -42,7 +42,7 @@ public class CreateGUI : MonoBehaviour {
 	/// Only the sign of x matters between frames. Update flips it every frame so the portrait
 	/// alternates left and right.
 	/// </summary>
-	Vector3 random_shake = Vector3.zero;
+	Vector3 shake_swing = Vector3.zero;
 	
 	float factor, width_factor, scale_factor;
 	
@@ -1082,19 +1082,19 @@ public class CreateGUI : MonoBehaviour {
 				
 				// Flips the sign of the full current amplitude every frame. The first frame after
 				// a start moves twice as far, so the swing is symmetric about the rest position.
-				if (random_shake.x < 0f) {
-					random_shake = new Vector3(max_range, 0f, 0f);
+				if (shake_swing.x < 0f) {
+					shake_swing = new Vector3(max_range, 0f, 0f);
 				}
 				else {
-					random_shake = new Vector3(-max_range, 0f, 0f);
+					shake_swing = new Vector3(-max_range, 0f, 0f);
 				}
 				
 				if (!first_shake) {
-					diff_rect.x += random_shake.x * 2f;
+					diff_rect.x += shake_swing.x * 2f;
 					first_shake = true;
 				}
 				else {
-					diff_rect.x += random_shake.x;
+					diff_rect.x += shake_swing.x;
 				}
 				
 				// Linear decay per frame by range * deltaTime, which takes the amplitude from
