@@ -264,7 +264,7 @@ public class Bomb : MonoBehaviour
 		// bomb is marked destroyed.
 		if(collision.gameObject.tag == "prop" && thrown.Get() && !destroyed.Get() && !ignore_bomb_col)
 		{	
-			bool bonus_devil_horns = false;
+			bool hit_enemy = false;
 		
 			for(int i = 0; i < Globals.characters.Length; i++)
 			{
@@ -335,8 +335,8 @@ public class Bomb : MonoBehaviour
 							_script.last_hit_animation = "flyforward";
 						}
 						
-						Vector3 ehhquestion_mark1 = Globals.characters[i].transform.eulerAngles;
-						end1 = new Vector3(ehhquestion_mark1.x, Globals.characters[i].transform.eulerAngles.y, Globals.characters[i].transform.eulerAngles.z);
+						Vector3 turned1 = Globals.characters[i].transform.eulerAngles;
+						end1 = new Vector3(turned1.x, Globals.characters[i].transform.eulerAngles.y, Globals.characters[i].transform.eulerAngles.z);
 						
 						// Thrower hitting themself, or a teammate in two-versus-two, counts as
 						// self impact and readies the rocket instead of stunning.
@@ -365,7 +365,7 @@ public class Bomb : MonoBehaviour
 									
 									_self.stats.SetBombImpactOnEnemy();
 									
-									bonus_devil_horns = true;
+									hit_enemy = true;
 								}
 							} 
 							else 
@@ -378,7 +378,7 @@ public class Bomb : MonoBehaviour
 								
 								_self.stats.SetBombImpactOnEnemy();
 								
-								bonus_devil_horns = true;
+								hit_enemy = true;
 							}	
 						} 
 						else 
@@ -402,7 +402,7 @@ public class Bomb : MonoBehaviour
 			destroyed.Set(true);
 			
 			// Accuracy is counted once per bomb, only if at least one enemy was hit.
-			if(bonus_devil_horns)
+			if(hit_enemy)
 			{
 				_self.stats.SetAccuracy();
 			}
@@ -416,7 +416,7 @@ public class Bomb : MonoBehaviour
 			{
 				transform.position -= new Vector3(0, 0.2f, 0);
 				
-				bool bonus_devil_horns = false;
+				bool hit_enemy = false;
 				bool huge = false;
 				
 				Tile_Script temp_script = null;
@@ -523,8 +523,8 @@ public class Bomb : MonoBehaviour
 								_script.last_hit_animation = "flyforward";
 							}
 							
-							Vector3 ehhquestion_mark1 = Globals.characters[i].transform.eulerAngles;
-							end1 = new Vector3(ehhquestion_mark1.x, Globals.characters[i].transform.eulerAngles.y, Globals.characters[i].transform.eulerAngles.z);
+							Vector3 turned1 = Globals.characters[i].transform.eulerAngles;
+							end1 = new Vector3(turned1.x, Globals.characters[i].transform.eulerAngles.y, Globals.characters[i].transform.eulerAngles.z);
 							
 							// With stun_yourself set, everyone in range, the thrower included, is
 							// stunned, ignoring teams and power-ups.
@@ -556,7 +556,7 @@ public class Bomb : MonoBehaviour
 											
 											_self.stats.SetBombImpactOnEnemy();
 											
-											bonus_devil_horns = true;
+											hit_enemy = true;
 										}
 									} 
 									else 
@@ -571,7 +571,7 @@ public class Bomb : MonoBehaviour
 										
 										_self.stats.SetBombImpactOnEnemy();
 										
-										bonus_devil_horns = true;
+										hit_enemy = true;
 									}	
 								} 
 								else 
@@ -591,7 +591,7 @@ public class Bomb : MonoBehaviour
 								{
 									_self.stats.SetBombImpactOnEnemy();
 									_script.OnHit(_self.gameObject, _self.id, _self.type);
-									bonus_devil_horns = true;
+									hit_enemy = true;
 								}
 								else
 								{
@@ -660,7 +660,7 @@ public class Bomb : MonoBehaviour
 					// Every tile, wall or prop explosion triggers SetSuddenDeath.
 					Globals.SetSuddenDeath();
 					
-					if(bonus_devil_horns)
+					if(hit_enemy)
 					{
 						_self.stats.SetAccuracy();
 					}
