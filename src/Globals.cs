@@ -243,7 +243,7 @@ public class Globals : MonoBehaviour
 	public static List<GameObject> kill_msg_active = new List<GameObject>();
 	public static Vector3 last_transform = Vector3.zero;
 	public static Vector3 begin_transform = Vector3.zero;
-	public static Vector3 random_shake = Vector3.zero;
+	public static Vector3 shake_swing = Vector3.zero;
 	public static bool loading_screen_active = true;
 	public static bool load_finished = false;
 	public static bool enable_overlay = true;
@@ -931,22 +931,22 @@ public class Globals : MonoBehaviour
 					//
 					// Alternate between left and right
 					//
-					if(random_shake.x < 0.0f)
+					if(shake_swing.x < 0.0f)
 					{
-						random_shake = new Vector3(max_range, 0, 0);
+						shake_swing = new Vector3(max_range, 0, 0);
 					}
 					else
 					{
-						random_shake = new Vector3(-max_range, 0, 0);
+						shake_swing = new Vector3(-max_range, 0, 0);
 					}
 					if(first_shake == false)
 					{
-						Camera.mainCamera.transform.position += (random_shake * 2);
+						Camera.mainCamera.transform.position += (shake_swing * 2);
 						first_shake = true;
 					}
 					else
 					{
-						Camera.mainCamera.transform.position += random_shake;
+						Camera.mainCamera.transform.position += shake_swing;
 					}
 					max_range -= 0.01f;
 				}
