@@ -187,7 +187,7 @@ public class CreateGUI : MonoBehaviour {
 		
 		/// <summary>
 		/// Stores the count exactly as given, without clamping, and restarts the timer. A value
-		/// above 5 would lengthen GetFactor beyond what Hit can produce.
+		/// above 5 would lengthen GetDuration beyond what Hit can produce.
 		/// </summary>
 		public void SetStun(int _stun) {
 			stun = _stun;
@@ -230,14 +230,14 @@ public class CreateGUI : MonoBehaviour {
 		}
 		
 		/// <summary>
-		/// Ends the stun once GetFactor seconds have passed since the last SetTimer. Because
-		/// GetFactor reads the current stack count, a stack change during a stun changes when it
+		/// Ends the stun once GetDuration seconds have passed since the last SetTimer. Because
+		/// GetDuration reads the current stack count, a stack change during a stun changes when it
 		/// ends. For example, with min_dur 1, factor 0.5 and 2 stacks, the stun ends after 2
 		/// seconds.
 		/// </summary>
 		public void Update() {
 			elapsed = Time.time - current_time;
-			if (elapsed >= GetFactor()) {
+			if (elapsed >= GetDuration()) {
 				ready = false;
 				Globals.confused[index] = false;
 				elapsed = 0f;
@@ -265,7 +265,7 @@ public class CreateGUI : MonoBehaviour {
 		/// Stun length. Outside sudden death it is min_dur + stun * factor; in sudden death it is a
 		/// fixed Globals value that ignores stacks.
 		/// </summary>
-		public float GetFactor() {
+		public float GetDuration() {
 			if (!Globals.sudden_death) {
 				return min_dur + (stun * factor);
 			}
