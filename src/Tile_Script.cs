@@ -887,7 +887,7 @@ public class Tile_Script : MonoBehaviour {
 	public float first_up_offset;
 	bool first_up = true;
 
-	// for b03-02, so there isnt all the same rotation
+	// so there isnt all the same rotation
 	public void Rotate_Tile_Random(){
 		if(gameObject.transform.FindChild("grass_plane") == null){
 			int n = Random.Range(0, 6) * 60;
