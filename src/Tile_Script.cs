@@ -573,8 +573,8 @@ public class Tile_Script : MonoBehaviour {
 		MeshRenderer top_renderer = new MeshRenderer();
 		MeshFilter top_filter = new MeshFilter();
 
-		top_renderer = (MeshRenderer)gameObject.GetComponent<MeshRenderer>();
-		top_filter = (MeshFilter)gameObject.GetComponent<MeshFilter>();
+		top_renderer = gameObject.GetComponent<MeshRenderer>();
+		top_filter = gameObject.GetComponent<MeshFilter>();
 
 		int rand;
 
@@ -631,7 +631,7 @@ public class Tile_Script : MonoBehaviour {
 	public void Set_Material(Material _material){
 		MeshRenderer mesh_renderer = new MeshRenderer();
 		if(mesh_renderer == null){
-			mesh_renderer = (MeshRenderer)gameObject.GetComponent<MeshRenderer>();
+			mesh_renderer = gameObject.GetComponent<MeshRenderer>();
 		}
 		mesh_renderer.material = _material;
 	}
@@ -891,7 +891,7 @@ public class Tile_Script : MonoBehaviour {
 	public void Rotate_Tile_Random(){
 		if(gameObject.transform.FindChild("grass_plane") == null){
 			int n = Random.Range(0, 6) * 60;
-			gameObject.transform.Rotate(0f, 0f, (float)n);
+			gameObject.transform.Rotate(0f, 0f, n);
 
 			for(int i=0; i<walls.Length; i++){
 				if(walls[i] != null){
