@@ -637,23 +637,23 @@ public class Tile_Script : MonoBehaviour {
 	}
 
 	public void Set_Mesh(Mesh _mesh){
-		MeshFilter mash = new MeshFilter();
-		MeshCollider mash_collider = new MeshCollider();
-		if(mash == null){
-			mash =  gameObject.GetComponent(typeof(MeshFilter)) as MeshFilter;
+		MeshFilter mesh_filter = new MeshFilter();
+		MeshCollider mesh_collider = new MeshCollider();
+		if(mesh_filter == null){
+			mesh_filter =  gameObject.GetComponent(typeof(MeshFilter)) as MeshFilter;
 		}
-			mash.mesh.Clear();
-			mash.mesh = Instantiate(_mesh) as Mesh;
-			mash.mesh.name = _mesh.name;
+			mesh_filter.mesh.Clear();
+			mesh_filter.mesh = Instantiate(_mesh) as Mesh;
+			mesh_filter.mesh.name = _mesh.name;
 
-		if(mash_collider == null){
-			mash_collider =  gameObject.GetComponent(typeof(MeshCollider)) as MeshCollider;
+		if(mesh_collider == null){
+			mesh_collider =  gameObject.GetComponent(typeof(MeshCollider)) as MeshCollider;
 		}
 			// The collider may hold the Default_Tile's mesh, which other tiles share, so it is
 			// replaced, not cleared.
-			mash_collider.sharedMesh = Instantiate(_mesh) as Mesh;
-			mash_collider.sharedMesh.name = _mesh.name;
-			mash_collider.convex = true;
+			mesh_collider.sharedMesh = Instantiate(_mesh) as Mesh;
+			mesh_collider.sharedMesh.name = _mesh.name;
+			mesh_collider.convex = true;
 	}
 
 	public void Set_Child_Mesh(GameObject _child, Mesh _mesh){
@@ -1024,9 +1024,9 @@ public class Tile_Script : MonoBehaviour {
 	}
 
 	public bool Check_Tile_Occupied(Vector3 _pos){
-		Vector3 po = _pos;
-		po.y += 5f;
-		Ray Ray_Down = new Ray(po, Vector3.down);
+		Vector3 pos = _pos;
+		pos.y += 5f;
+		Ray Ray_Down = new Ray(pos, Vector3.down);
 		RaycastHit Hit_Down;
 		int layer = (1 << 10);
 		
