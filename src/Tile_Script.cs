@@ -560,8 +560,7 @@ public class Tile_Script : MonoBehaviour {
 		// an Update_Tile pass.
 		for(int i=0; i<8; i++){
 			if(neighbours.Get(i) != null){
-				Tile_Script temp = neighbours.Get(i).GetComponent<Tile_Script>();
-				temp.update = true;
+				neighbours.Get(i).GetComponent<Tile_Script>().update = true;
 			}
 		}
 	}
