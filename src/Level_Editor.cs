@@ -59,9 +59,9 @@ public class Level_Editor : MonoBehaviour
     private float tile_half_height;
     private float tile_diagonal_width;
     private float x_pos;
-    private float y_pos;
     private float z_pos;
-    private float z2_pos;
+    private float top_layer;
+    private float bottom_layer;
     private int Total_tiles;
     private int Max_tiles;
     // flags
@@ -521,14 +521,14 @@ public class Level_Editor : MonoBehaviour
                 // formula is used in Load_Map, Save_Map and Generate_Ghost_Tiles, so they must
                 // stay in step.
                 x_pos = j * (tile_width * 1.5f);
-                y_pos = i * (tile_height);
+                z_pos = i * (tile_height);
                 if ((j % 2) == 1)
-                    y_pos += tile_half_height;
+                    z_pos += tile_half_height;
 
                 // Rows run toward negative z, so the map grows away from the origin on -z.
-                y_pos *= -1.0f;
+                z_pos *= -1.0f;
 
-                hexagon = Instantiate(Tiles[0], new Vector3(x_pos, 0, y_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
+                hexagon = Instantiate(Tiles[0], new Vector3(x_pos, 0, z_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
                 hexagon.name = Tiles[0].name;
                 hexagon.transform.parent = tiles.transform;
                 hexagon.layer = 10;
@@ -641,21 +641,21 @@ public class Level_Editor : MonoBehaviour
                 Map_Tile = Map_Row[j].Split(new char[] { '|' });
 
                 x_pos = j * (tile_width * 1.5f);
-                y_pos = i * (tile_height);
+                z_pos = i * (tile_height);
                 if ((j % 2) == 1)
-                    y_pos += tile_half_height;
+                    z_pos += tile_half_height;
 
-                y_pos *= -1.0f;
+                z_pos *= -1.0f;
 
                 // tiles
-                if (Map_Tile.Length == 1 && float.TryParse(Map_Tile[0], out z_pos))
+                if (Map_Tile.Length == 1 && float.TryParse(Map_Tile[0], out top_layer))
                 {
                     // default [stone] block
-                    if (z_pos >= 0)
+                    if (top_layer >= 0)
                     {
-                        for (int k = 0; k <= z_pos; k++)
+                        for (int k = 0; k <= top_layer; k++)
                         {
-                            hexagon = Instantiate(Tiles[0], new Vector3(x_pos, k * Tile_depth, y_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
+                            hexagon = Instantiate(Tiles[0], new Vector3(x_pos, k * Tile_depth, z_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
                             hexagon.transform.parent = tiles.transform;
                             hexagon.name = string.Empty + Tiles[0].name;
                             hexagon.layer = 10;
@@ -664,16 +664,16 @@ public class Level_Editor : MonoBehaviour
                         }
                     }
                 }
-                else if (Map_Tile.Length == 2 && float.TryParse(Map_Tile[0], out z_pos) && float.TryParse(Map_Tile[1], out z2_pos))
+                else if (Map_Tile.Length == 2 && float.TryParse(Map_Tile[0], out top_layer) && float.TryParse(Map_Tile[1], out bottom_layer))
                 {
                     // default [stone] block
-                    if (z_pos >= z2_pos)
+                    if (top_layer >= bottom_layer)
                     {
                         // Two numbers "top|bottom" fill layers bottom through top; when bottom is
                         // above top nothing is built.
-                        for (int k = (int)z2_pos; k <= z_pos; k++)
+                        for (int k = (int)bottom_layer; k <= top_layer; k++)
                         {
-                            hexagon = Instantiate(Tiles[0], new Vector3(x_pos, k * Tile_depth, y_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
+                            hexagon = Instantiate(Tiles[0], new Vector3(x_pos, k * Tile_depth, z_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
                             hexagon.transform.parent = tiles.transform;
                             hexagon.name = Tiles[0].name;
                             hexagon.layer = 10;
@@ -682,12 +682,12 @@ public class Level_Editor : MonoBehaviour
                         }
                     }
                 }
-                else if (Map_Tile.Length == 3 && float.TryParse(Map_Tile[0], out z_pos) && float.TryParse(Map_Tile[1], out z2_pos))
+                else if (Map_Tile.Length == 3 && float.TryParse(Map_Tile[0], out top_layer) && float.TryParse(Map_Tile[1], out bottom_layer))
                 {
                     // everything else
-                    if (z_pos >= z2_pos)
+                    if (top_layer >= bottom_layer)
                     {
-                        for (int k = (int)z2_pos; k <= z_pos; k++)
+                        for (int k = (int)bottom_layer; k <= top_layer; k++)
                         {
                             int tile_nr;
                             // A bad or out-of-range type index falls back to Tiles[0]; only a
@@ -697,19 +697,19 @@ public class Level_Editor : MonoBehaviour
                             {
                                 if (tile_nr >= 0 && tile_nr < Tiles.Length && Tiles[tile_nr] != null)
                                 {
-                                    hexagon = Instantiate(Tiles[tile_nr], new Vector3(x_pos, k * Tile_depth, y_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
+                                    hexagon = Instantiate(Tiles[tile_nr], new Vector3(x_pos, k * Tile_depth, z_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
                                     hexagon.name = string.Empty + Tiles[tile_nr].name;
                                 }
                                 else
                                 {
                                     Debug.LogError("ERROR: missing tile nr[" + tile_nr + "], using tile_nr [0]");
-                                    hexagon = Instantiate(Tiles[0], new Vector3(x_pos, k * Tile_depth, y_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
+                                    hexagon = Instantiate(Tiles[0], new Vector3(x_pos, k * Tile_depth, z_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
                                     hexagon.name = string.Empty + Tiles[0].name;
                                 }
                             }
                             else
                             {
-                                hexagon = Instantiate(Tiles[0], new Vector3(x_pos, k * Tile_depth, y_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
+                                hexagon = Instantiate(Tiles[0], new Vector3(x_pos, k * Tile_depth, z_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
                                 hexagon.name = string.Empty + Tiles[0].name;
                             }
 
@@ -1169,15 +1169,15 @@ public class Level_Editor : MonoBehaviour
             for (int j = 0; j < width; j++)
             {
                 x_pos = j * (tile_width * 1.5f);
-                y_pos = i * (tile_height);
+                z_pos = i * (tile_height);
                 if ((j % 2) == 1)
-                    y_pos += tile_half_height;
+                    z_pos += tile_half_height;
 
-                y_pos *= -1.0f;
+                z_pos *= -1.0f;
 
                 // Ghosts sit one Tile_depth below ground level, so a tile at height 0 is always
                 // hit first by a downward ray and ghosts only catch clicks on empty cells.
-                hexagon = Instantiate(Tiles[0], new Vector3(x_pos, -1 * Tile_depth, y_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
+                hexagon = Instantiate(Tiles[0], new Vector3(x_pos, -1 * Tile_depth, z_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
                 hexagon.name = "ghost";
                 hexagon.transform.parent = ghosts.transform;
                 hexagon.layer = 12;
