@@ -809,7 +809,7 @@ public class Level_Editor : MonoBehaviour
     {
         string contents = string.Empty;
         string row = string.Empty;
-        string columns = string.Empty;
+        string prop_line = string.Empty;
         string directory = string.Empty;
 
         // check for correct name
@@ -842,8 +842,8 @@ public class Level_Editor : MonoBehaviour
         
         int width;
         int height;
-        int Tile_height = 0;
-        int _tile_height = 0;
+        int top = 0;
+        int bottom = 0;
         int tile_type = -1;
 
         if (loaded)
@@ -880,7 +880,7 @@ public class Level_Editor : MonoBehaviour
                     Vector3 _pos = info.collider.gameObject.transform.position;
                     // Height index is world y divided by Tile_depth and rounded, e.g. y = 1.5 with
                     // depth 0.5 gives 3; rounding absorbs float drift from stacking.
-                    Tile_height = (int)Mathf.Round((_pos.y / Tile_depth));
+                    top = (int)Mathf.Round((_pos.y / Tile_depth));
                     tile_type = Compare_Tile(info.collider.gameObject);
                     
                     // check if prop is on top of the tile
@@ -896,13 +896,13 @@ public class Level_Editor : MonoBehaviour
                         // A cell whose top holds wood or a rock is written as "x", so on reload
                         // only the prop remains and the tiles beneath it are not rebuilt.
                         if (prop.name == "wood")
-                            Tile_height = -1;
+                            top = -1;
                         if (prop.name == "rock")
-                            Tile_height = -1;
+                            top = -1;
                     }
                 }
                 else
-                    Tile_height = -1;
+                    top = -1;
                 
                 pos.y = -10.0f;
                 ray = new Ray(pos, Vector3.up);
@@ -910,23 +910,23 @@ public class Level_Editor : MonoBehaviour
                 // second field (bottom) of the saved "top|bottom|type" cell.
                 if (Physics.Raycast(ray, out info, Mathf.Infinity, Tiles_Layer_mask))
                 {
-                    _tile_height = (int)Mathf.Round(info.collider.gameObject.transform.position.y / Tile_depth);
+                    bottom = (int)Mathf.Round(info.collider.gameObject.transform.position.y / Tile_depth);
                 }
                 else
-                    _tile_height = -1;
+                    bottom = -1;
 
-                if (Tile_height == -1)
+                if (top == -1)
                     row += "x";
                 else
                 {
                     // Wood is tile type -1 (see Compare_Tile); such cells save as "top|top|#",
                     // which Load_Map cannot parse as a type and so rebuilds as Tiles[0].
-                    if (tile_type == -1 && Tile_height != -1)
-                        row += string.Empty + Tile_height + "|" + Tile_height + "|#";
+                    if (tile_type == -1 && top != -1)
+                        row += string.Empty + top + "|" + top + "|#";
                     else if (tile_type >= Tiles.Length || tile_type < 0)
-                        row += string.Empty + Tile_height + "|" + _tile_height + "|0";
+                        row += string.Empty + top + "|" + bottom + "|0";
                     else
-                        row += string.Empty + Tile_height + "|" + _tile_height + "|" + tile_type;
+                        row += string.Empty + top + "|" + bottom + "|" + tile_type;
                 }
 
                 if (j < (width - 1))
@@ -984,18 +984,18 @@ public class Level_Editor : MonoBehaviour
                             _pos -= gameObject.transform.position;
 
                             if (prop.name == "tree")
-                                columns = string.Empty + _pos.x + "|" + _pos.y + "|" + _pos.z + "|tree";
+                                prop_line = string.Empty + _pos.x + "|" + _pos.y + "|" + _pos.z + "|tree";
                             if (prop.name == "boat")
-                                columns = string.Empty + _pos.x + "|" + _pos.y + "|" + _pos.z + "|boat";
+                                prop_line = string.Empty + _pos.x + "|" + _pos.y + "|" + _pos.z + "|boat";
                             else if (prop.name == "wood")
-                                columns = string.Empty + _pos.x + "|" + _pos.y + "|" + _pos.z + "|wood";
+                                prop_line = string.Empty + _pos.x + "|" + _pos.y + "|" + _pos.z + "|wood";
                             else if (prop.name == "rock")
-                                columns = string.Empty + _pos.x + "|" + _pos.y + "|" + _pos.z + "|rock";
+                                prop_line = string.Empty + _pos.x + "|" + _pos.y + "|" + _pos.z + "|rock";
 
-                            if (columns.Length > 0)
-                                contents += columns;
+                            if (prop_line.Length > 0)
+                                contents += prop_line;
 
-                            columns = string.Empty;
+                            prop_line = string.Empty;
                         }
                     }
                 }
