@@ -1119,7 +1119,7 @@ public class Level_Editor : MonoBehaviour
     public GameObject Create_Tree()
     {
         GameObject tree = new GameObject();
-        GameObject tiles;
+        GameObject part;
         Vector3 spawn_pos = Vector3.zero;
 
         tree.name = "tree";
@@ -1128,29 +1128,29 @@ public class Level_Editor : MonoBehaviour
         tree.transform.parent = gameObject.transform;
         tree.layer = 13;
 
-        tiles = Instantiate(Tree_Tiles[0], spawn_pos, Quaternion.AngleAxis(270, Vector3.right)) as GameObject;        
-        tiles.transform.parent = tree.transform;
-        tiles.layer = 13;
-        tiles.tag = "prop";
-        tiles.name = "root";
+        part = Instantiate(Tree_Tiles[0], spawn_pos, Quaternion.AngleAxis(270, Vector3.right)) as GameObject;        
+        part.transform.parent = tree.transform;
+        part.layer = 13;
+        part.tag = "prop";
+        part.name = "root";
 
         for (int j = 0; j < 4; j++)
         {
             spawn_pos.y += Tile_depth;
-            tiles = Instantiate(Tree_Tiles[1], spawn_pos, Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
-            tiles.transform.parent = tree.transform;
-            tiles.layer = 13;
-            tiles.tag = "prop";
-            tiles.name = "trunk";
+            part = Instantiate(Tree_Tiles[1], spawn_pos, Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
+            part.transform.parent = tree.transform;
+            part.layer = 13;
+            part.tag = "prop";
+            part.name = "trunk";
         }
 
         spawn_pos.y += Tile_depth;
 
-        tiles = Instantiate(Tree_Tiles[2], spawn_pos, Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
-        tiles.transform.parent = tree.transform;
-        tiles.layer = 13;
-        tiles.tag = "prop";
-        tiles.name = "canopy";
+        part = Instantiate(Tree_Tiles[2], spawn_pos, Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
+        part.transform.parent = tree.transform;
+        part.layer = 13;
+        part.tag = "prop";
+        part.name = "canopy";
 
         return tree;
     }
