@@ -63,7 +63,7 @@ public class Generate : MonoBehaviour
     private GameObject props;
     // loaded data
     private string Map_Data;
-    private string[] Map_Columns;
+    private string[] Map_Rows;
     private string[] Map_Row;
     private string[] Map_Tile;
     private string[] Props;
@@ -116,18 +116,18 @@ public class Generate : MonoBehaviour
 
         // prop lines follow the '+'
         string[] split = Map_Data.Split(new char[] { '+' });
-        Map_Columns = split[0].Split(new char[] { '\n' });
+        Map_Rows = split[0].Split(new char[] { '\n' });
         // a last line of at most one character is the line break written before the '+'
-        if (Map_Columns[Map_Columns.Length - 1].Length <= 1)
-            System.Array.Resize(ref Map_Columns, Map_Columns.Length - 1);
+        if (Map_Rows[Map_Rows.Length - 1].Length <= 1)
+            System.Array.Resize(ref Map_Rows, Map_Rows.Length - 1);
 
-        loaded_height = Map_Columns.Length;
+        loaded_height = Map_Rows.Length;
         loaded_width = 0;
         loaded_layers = 0;
 
-        for (int i = 0; i < Map_Columns.Length; i++)
+        for (int i = 0; i < Map_Rows.Length; i++)
         {
-            Map_Row = Map_Columns[i].Split(new char[] { ',' });
+            Map_Row = Map_Rows[i].Split(new char[] { ',' });
 
             if (Map_Row.Length > loaded_width)
                 loaded_width = Map_Row.Length;

@@ -48,7 +48,7 @@ public class Level_Editor : MonoBehaviour
     private GameObject props;
     // loaded data
     private string Map_Data;
-    private string[] Map_Columns;
+    private string[] Map_Rows;
     private string[] Map_Row;
     private string[] Map_Tile;
     private string Prop_Data;
@@ -579,7 +579,7 @@ public class Level_Editor : MonoBehaviour
             Map_Data = split[0];
             Prop_Data = split[1];
 
-            Map_Columns = Map_Data.Split(new char[] { '\n' });
+            Map_Rows = Map_Data.Split(new char[] { '\n' });
             Props = Prop_Data.Split(new char[] { '\n' });
             // The first prop line is dropped when it has at most one character, which removes the
             // empty or lone "\r" left by the "\n+" newline written in Save_Map.
@@ -595,29 +595,29 @@ public class Level_Editor : MonoBehaviour
 
             // A last grid line of at most one character counts as a trailing blank line and is
             // dropped so it does not become an extra row.
-            if (Map_Columns[Map_Columns.Length - 1].Length <= 1)
+            if (Map_Rows[Map_Rows.Length - 1].Length <= 1)
             {
-                string[] tmp = new string[Map_Columns.Length - 1];
+                string[] tmp = new string[Map_Rows.Length - 1];
                 for (int i = 0; i < tmp.Length; i++)
                 {
-                    tmp[i] = Map_Columns[i];
+                    tmp[i] = Map_Rows[i];
                 }
-                Map_Columns = tmp;
+                Map_Rows = tmp;
             }
         }
         else
         {
             // no props in this file, so none are kept from the last load
             Prop_Data = null;
-            Map_Columns = Map_Data.Split(new char[] { '\n' });
-            if (Map_Columns[Map_Columns.Length - 1].Length <= 1)
+            Map_Rows = Map_Data.Split(new char[] { '\n' });
+            if (Map_Rows[Map_Rows.Length - 1].Length <= 1)
             {
-                string[] tmp = new string[Map_Columns.Length - 1];
+                string[] tmp = new string[Map_Rows.Length - 1];
                 for (int i = 0; i < tmp.Length; i++)
                 {
-                    tmp[i] = Map_Columns[i];
+                    tmp[i] = Map_Rows[i];
                 }
-                Map_Columns = tmp;
+                Map_Rows = tmp;
             }
         }
 
@@ -625,13 +625,13 @@ public class Level_Editor : MonoBehaviour
         Total_tiles = 0;
         // Loaded size comes from the file: one line per row, width from the longest row, so ragged
         // rows still get a full ghost grid.
-        loaded_height = Map_Columns.Length;
+        loaded_height = Map_Rows.Length;
         loaded_width = 0;
 
         // generate a 'width x height' grid of level tiles
-        for (int i = 0; i < Map_Columns.Length; i++)
+        for (int i = 0; i < Map_Rows.Length; i++)
         {
-            Map_Row = Map_Columns[i].Split(new char[] { ',' });
+            Map_Row = Map_Rows[i].Split(new char[] { ',' });
 
             if (Map_Row.Length > loaded_width)
                 loaded_width = Map_Row.Length;
