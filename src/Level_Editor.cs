@@ -1027,8 +1027,8 @@ public class Level_Editor : MonoBehaviour
     public void Update_Camera()
     {
         // resize camera view to fit to whole map
+        Vector3 editor_pos = new Vector3();
         Vector3 camera_pos = new Vector3();
-        Vector3 camera_forward = new Vector3();
         float distance_x;
         float distance_z;
         float x_distance_modifier = -1.56625f;
@@ -1038,12 +1038,12 @@ public class Level_Editor : MonoBehaviour
         {
             // Shifts the editor by half the map's span so the map's centre sits under the camera's
             // look-at point at the origin.
-            camera_pos.x = -1 * (((loaded_width * (tile_width + tile_diagonal_width) - (tile_width + 2 * tile_diagonal_width)) / 2));
-            camera_pos.z = ((loaded_height * tile_height) - tile_diagonal_width) / 2;
-            gameObject.transform.position = camera_pos;
+            editor_pos.x = -1 * (((loaded_width * (tile_width + tile_diagonal_width) - (tile_width + 2 * tile_diagonal_width)) / 2));
+            editor_pos.z = ((loaded_height * tile_height) - tile_diagonal_width) / 2;
+            gameObject.transform.position = editor_pos;
 
-            grid_pos.x = camera_pos.x;
-            grid_pos.y = camera_pos.z;
+            grid_pos.x = editor_pos.x;
+            grid_pos.y = editor_pos.z;
 
             // Camera distance grows with the row count only, with a floor for very small maps;
             // x_distance_modifier is negative so the camera sits on -z looking back at the origin.
@@ -1057,12 +1057,12 @@ public class Level_Editor : MonoBehaviour
         }
         else
         { 
-            camera_pos.x = -1 * (((Width * (tile_width + tile_diagonal_width) - (tile_width + 2 * tile_diagonal_width)) / 2));
-            camera_pos.z = ((Height * tile_height) - tile_diagonal_width) / 2;
-            gameObject.transform.position = camera_pos;
+            editor_pos.x = -1 * (((Width * (tile_width + tile_diagonal_width) - (tile_width + 2 * tile_diagonal_width)) / 2));
+            editor_pos.z = ((Height * tile_height) - tile_diagonal_width) / 2;
+            gameObject.transform.position = editor_pos;
 
-            grid_pos.x = camera_pos.x;
-            grid_pos.y = camera_pos.z;
+            grid_pos.x = editor_pos.x;
+            grid_pos.y = editor_pos.z;
 
             distance_x = x_distance_modifier * (Height + 2);
             distance_z = z_distance_modifier * (Height + 3);
@@ -1073,12 +1073,12 @@ public class Level_Editor : MonoBehaviour
             }
         }
 
-        camera_forward.x = 0;
-        camera_forward.z = distance_x;
-        camera_forward.y = distance_z;
+        camera_pos.x = 0;
+        camera_pos.z = distance_x;
+        camera_pos.y = distance_z;
         // The camera is placed on the y–z plane at x 0 and aimed at the world origin, which the
         // map centre now occupies.
-        Camera.mainCamera.transform.position = camera_forward;
+        Camera.mainCamera.transform.position = camera_pos;
         Camera.mainCamera.transform.LookAt(new Vector3(0,0,0));
     }
 
