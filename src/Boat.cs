@@ -6,8 +6,8 @@ public class Boat : MonoBehaviour
     public float max;
     public float speed;
 
-    private bool omhoog;
-    private bool omlaag;
+    private bool sinking;
+    private bool rising;
 
     private GameObject water_ring;
     // Use this for initialization
@@ -15,8 +15,8 @@ public class Boat : MonoBehaviour
     {
         // The boat must have a child named "water_rings" or this throws.
         water_ring = gameObject.transform.FindChild("water_rings").gameObject;
-        omlaag = true;
-        omhoog = false;
+        rising = true;
+        sinking = false;
         // The inspector min and max are offsets from the starting height and become absolute
         // heights here. For example, a start height of 2 with min -0.5 and max 0.5 gives 1.5 and
         // 2.5.
@@ -29,7 +29,7 @@ public class Boat : MonoBehaviour
     void Update()
     {
 
-        if (omlaag)
+        if (rising)
         {
            
             // The direction flips only after the boat passes the limit, so it overshoots by up to
@@ -42,12 +42,12 @@ public class Boat : MonoBehaviour
                 if (transform.position.y > max)
                 {
                     
-                    omlaag = false;
-                    omhoog = true;
+                    rising = false;
+                    sinking = true;
                 }
             }
         }
-        if (omhoog)
+        if (sinking)
         {
             
             if (transform.position.y > min)
@@ -55,8 +55,8 @@ public class Boat : MonoBehaviour
                 transform.position -= new Vector3(0, speed, 0) * Time.deltaTime;
                 if (transform.position.y < min)
                 {
-                    omlaag = true;
-                    omhoog = false;
+                    rising = true;
+                    sinking = false;
                 }
             }
         }
