@@ -48,7 +48,7 @@ public class Level_Editor : MonoBehaviour
     private GameObject props;
     // loaded data
     private string Map_Data;
-    private string[] Map_Columns;
+    private string[] Map_Rows;
     private string[] Map_Row;
     private string[] Map_Tile;
     private string Prop_Data;
@@ -59,9 +59,9 @@ public class Level_Editor : MonoBehaviour
     private float tile_half_height;
     private float tile_diagonal_width;
     private float x_pos;
-    private float y_pos;
     private float z_pos;
-    private float z2_pos;
+    private float top_layer;
+    private float bottom_layer;
     private int Total_tiles;
     private int Max_tiles;
     // flags
@@ -521,14 +521,14 @@ public class Level_Editor : MonoBehaviour
                 // formula is used in Load_Map, Save_Map and Generate_Ghost_Tiles, so they must
                 // stay in step.
                 x_pos = j * (tile_width * 1.5f);
-                y_pos = i * (tile_height);
+                z_pos = i * (tile_height);
                 if ((j % 2) == 1)
-                    y_pos += tile_half_height;
+                    z_pos += tile_half_height;
 
                 // Rows run toward negative z, so the map grows away from the origin on -z.
-                y_pos *= -1.0f;
+                z_pos *= -1.0f;
 
-                hexagon = Instantiate(Tiles[0], new Vector3(x_pos, 0, y_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
+                hexagon = Instantiate(Tiles[0], new Vector3(x_pos, 0, z_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
                 hexagon.name = Tiles[0].name;
                 hexagon.transform.parent = tiles.transform;
                 hexagon.layer = 10;
@@ -579,7 +579,7 @@ public class Level_Editor : MonoBehaviour
             Map_Data = split[0];
             Prop_Data = split[1];
 
-            Map_Columns = Map_Data.Split(new char[] { '\n' });
+            Map_Rows = Map_Data.Split(new char[] { '\n' });
             Props = Prop_Data.Split(new char[] { '\n' });
             // The first prop line is dropped when it has at most one character, which removes the
             // empty or lone "\r" left by the "\n+" newline written in Save_Map.
@@ -595,29 +595,29 @@ public class Level_Editor : MonoBehaviour
 
             // A last grid line of at most one character counts as a trailing blank line and is
             // dropped so it does not become an extra row.
-            if (Map_Columns[Map_Columns.Length - 1].Length <= 1)
+            if (Map_Rows[Map_Rows.Length - 1].Length <= 1)
             {
-                string[] tmp = new string[Map_Columns.Length - 1];
+                string[] tmp = new string[Map_Rows.Length - 1];
                 for (int i = 0; i < tmp.Length; i++)
                 {
-                    tmp[i] = Map_Columns[i];
+                    tmp[i] = Map_Rows[i];
                 }
-                Map_Columns = tmp;
+                Map_Rows = tmp;
             }
         }
         else
         {
             // no props in this file, so none are kept from the last load
             Prop_Data = null;
-            Map_Columns = Map_Data.Split(new char[] { '\n' });
-            if (Map_Columns[Map_Columns.Length - 1].Length <= 1)
+            Map_Rows = Map_Data.Split(new char[] { '\n' });
+            if (Map_Rows[Map_Rows.Length - 1].Length <= 1)
             {
-                string[] tmp = new string[Map_Columns.Length - 1];
+                string[] tmp = new string[Map_Rows.Length - 1];
                 for (int i = 0; i < tmp.Length; i++)
                 {
-                    tmp[i] = Map_Columns[i];
+                    tmp[i] = Map_Rows[i];
                 }
-                Map_Columns = tmp;
+                Map_Rows = tmp;
             }
         }
 
@@ -625,13 +625,13 @@ public class Level_Editor : MonoBehaviour
         Total_tiles = 0;
         // Loaded size comes from the file: one line per row, width from the longest row, so ragged
         // rows still get a full ghost grid.
-        loaded_height = Map_Columns.Length;
+        loaded_height = Map_Rows.Length;
         loaded_width = 0;
 
         // generate a 'width x height' grid of level tiles
-        for (int i = 0; i < Map_Columns.Length; i++)
+        for (int i = 0; i < Map_Rows.Length; i++)
         {
-            Map_Row = Map_Columns[i].Split(new char[] { ',' });
+            Map_Row = Map_Rows[i].Split(new char[] { ',' });
 
             if (Map_Row.Length > loaded_width)
                 loaded_width = Map_Row.Length;
@@ -641,21 +641,21 @@ public class Level_Editor : MonoBehaviour
                 Map_Tile = Map_Row[j].Split(new char[] { '|' });
 
                 x_pos = j * (tile_width * 1.5f);
-                y_pos = i * (tile_height);
+                z_pos = i * (tile_height);
                 if ((j % 2) == 1)
-                    y_pos += tile_half_height;
+                    z_pos += tile_half_height;
 
-                y_pos *= -1.0f;
+                z_pos *= -1.0f;
 
                 // tiles
-                if (Map_Tile.Length == 1 && float.TryParse(Map_Tile[0], out z_pos))
+                if (Map_Tile.Length == 1 && float.TryParse(Map_Tile[0], out top_layer))
                 {
                     // default [stone] block
-                    if (z_pos >= 0)
+                    if (top_layer >= 0)
                     {
-                        for (int k = 0; k <= z_pos; k++)
+                        for (int k = 0; k <= top_layer; k++)
                         {
-                            hexagon = Instantiate(Tiles[0], new Vector3(x_pos, k * Tile_depth, y_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
+                            hexagon = Instantiate(Tiles[0], new Vector3(x_pos, k * Tile_depth, z_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
                             hexagon.transform.parent = tiles.transform;
                             hexagon.name = string.Empty + Tiles[0].name;
                             hexagon.layer = 10;
@@ -664,16 +664,16 @@ public class Level_Editor : MonoBehaviour
                         }
                     }
                 }
-                else if (Map_Tile.Length == 2 && float.TryParse(Map_Tile[0], out z_pos) && float.TryParse(Map_Tile[1], out z2_pos))
+                else if (Map_Tile.Length == 2 && float.TryParse(Map_Tile[0], out top_layer) && float.TryParse(Map_Tile[1], out bottom_layer))
                 {
                     // default [stone] block
-                    if (z_pos >= z2_pos)
+                    if (top_layer >= bottom_layer)
                     {
                         // Two numbers "top|bottom" fill layers bottom through top; when bottom is
                         // above top nothing is built.
-                        for (int k = (int)z2_pos; k <= z_pos; k++)
+                        for (int k = (int)bottom_layer; k <= top_layer; k++)
                         {
-                            hexagon = Instantiate(Tiles[0], new Vector3(x_pos, k * Tile_depth, y_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
+                            hexagon = Instantiate(Tiles[0], new Vector3(x_pos, k * Tile_depth, z_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
                             hexagon.transform.parent = tiles.transform;
                             hexagon.name = Tiles[0].name;
                             hexagon.layer = 10;
@@ -682,12 +682,12 @@ public class Level_Editor : MonoBehaviour
                         }
                     }
                 }
-                else if (Map_Tile.Length == 3 && float.TryParse(Map_Tile[0], out z_pos) && float.TryParse(Map_Tile[1], out z2_pos))
+                else if (Map_Tile.Length == 3 && float.TryParse(Map_Tile[0], out top_layer) && float.TryParse(Map_Tile[1], out bottom_layer))
                 {
                     // everything else
-                    if (z_pos >= z2_pos)
+                    if (top_layer >= bottom_layer)
                     {
-                        for (int k = (int)z2_pos; k <= z_pos; k++)
+                        for (int k = (int)bottom_layer; k <= top_layer; k++)
                         {
                             int tile_nr;
                             // A bad or out-of-range type index falls back to Tiles[0]; only a
@@ -697,19 +697,19 @@ public class Level_Editor : MonoBehaviour
                             {
                                 if (tile_nr >= 0 && tile_nr < Tiles.Length && Tiles[tile_nr] != null)
                                 {
-                                    hexagon = Instantiate(Tiles[tile_nr], new Vector3(x_pos, k * Tile_depth, y_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
+                                    hexagon = Instantiate(Tiles[tile_nr], new Vector3(x_pos, k * Tile_depth, z_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
                                     hexagon.name = string.Empty + Tiles[tile_nr].name;
                                 }
                                 else
                                 {
                                     Debug.LogError("ERROR: missing tile nr[" + tile_nr + "], using tile_nr [0]");
-                                    hexagon = Instantiate(Tiles[0], new Vector3(x_pos, k * Tile_depth, y_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
+                                    hexagon = Instantiate(Tiles[0], new Vector3(x_pos, k * Tile_depth, z_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
                                     hexagon.name = string.Empty + Tiles[0].name;
                                 }
                             }
                             else
                             {
-                                hexagon = Instantiate(Tiles[0], new Vector3(x_pos, k * Tile_depth, y_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
+                                hexagon = Instantiate(Tiles[0], new Vector3(x_pos, k * Tile_depth, z_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
                                 hexagon.name = string.Empty + Tiles[0].name;
                             }
 
@@ -809,7 +809,7 @@ public class Level_Editor : MonoBehaviour
     {
         string contents = string.Empty;
         string row = string.Empty;
-        string columns = string.Empty;
+        string prop_line = string.Empty;
         string directory = string.Empty;
 
         // check for correct name
@@ -842,8 +842,8 @@ public class Level_Editor : MonoBehaviour
         
         int width;
         int height;
-        int Tile_height = 0;
-        int _tile_height = 0;
+        int top = 0;
+        int bottom = 0;
         int tile_type = -1;
 
         if (loaded)
@@ -880,7 +880,7 @@ public class Level_Editor : MonoBehaviour
                     Vector3 _pos = info.collider.gameObject.transform.position;
                     // Height index is world y divided by Tile_depth and rounded, e.g. y = 1.5 with
                     // depth 0.5 gives 3; rounding absorbs float drift from stacking.
-                    Tile_height = (int)Mathf.Round((_pos.y / Tile_depth));
+                    top = (int)Mathf.Round((_pos.y / Tile_depth));
                     tile_type = Compare_Tile(info.collider.gameObject);
                     
                     // check if prop is on top of the tile
@@ -896,13 +896,13 @@ public class Level_Editor : MonoBehaviour
                         // A cell whose top holds wood or a rock is written as "x", so on reload
                         // only the prop remains and the tiles beneath it are not rebuilt.
                         if (prop.name == "wood")
-                            Tile_height = -1;
+                            top = -1;
                         if (prop.name == "rock")
-                            Tile_height = -1;
+                            top = -1;
                     }
                 }
                 else
-                    Tile_height = -1;
+                    top = -1;
                 
                 pos.y = -10.0f;
                 ray = new Ray(pos, Vector3.up);
@@ -910,23 +910,23 @@ public class Level_Editor : MonoBehaviour
                 // second field (bottom) of the saved "top|bottom|type" cell.
                 if (Physics.Raycast(ray, out info, Mathf.Infinity, Tiles_Layer_mask))
                 {
-                    _tile_height = (int)Mathf.Round(info.collider.gameObject.transform.position.y / Tile_depth);
+                    bottom = (int)Mathf.Round(info.collider.gameObject.transform.position.y / Tile_depth);
                 }
                 else
-                    _tile_height = -1;
+                    bottom = -1;
 
-                if (Tile_height == -1)
+                if (top == -1)
                     row += "x";
                 else
                 {
                     // Wood is tile type -1 (see Compare_Tile); such cells save as "top|top|#",
                     // which Load_Map cannot parse as a type and so rebuilds as Tiles[0].
-                    if (tile_type == -1 && Tile_height != -1)
-                        row += string.Empty + Tile_height + "|" + Tile_height + "|#";
+                    if (tile_type == -1 && top != -1)
+                        row += string.Empty + top + "|" + top + "|#";
                     else if (tile_type >= Tiles.Length || tile_type < 0)
-                        row += string.Empty + Tile_height + "|" + _tile_height + "|0";
+                        row += string.Empty + top + "|" + bottom + "|0";
                     else
-                        row += string.Empty + Tile_height + "|" + _tile_height + "|" + tile_type;
+                        row += string.Empty + top + "|" + bottom + "|" + tile_type;
                 }
 
                 if (j < (width - 1))
@@ -984,18 +984,18 @@ public class Level_Editor : MonoBehaviour
                             _pos -= gameObject.transform.position;
 
                             if (prop.name == "tree")
-                                columns = string.Empty + _pos.x + "|" + _pos.y + "|" + _pos.z + "|tree";
+                                prop_line = string.Empty + _pos.x + "|" + _pos.y + "|" + _pos.z + "|tree";
                             if (prop.name == "boat")
-                                columns = string.Empty + _pos.x + "|" + _pos.y + "|" + _pos.z + "|boat";
+                                prop_line = string.Empty + _pos.x + "|" + _pos.y + "|" + _pos.z + "|boat";
                             else if (prop.name == "wood")
-                                columns = string.Empty + _pos.x + "|" + _pos.y + "|" + _pos.z + "|wood";
+                                prop_line = string.Empty + _pos.x + "|" + _pos.y + "|" + _pos.z + "|wood";
                             else if (prop.name == "rock")
-                                columns = string.Empty + _pos.x + "|" + _pos.y + "|" + _pos.z + "|rock";
+                                prop_line = string.Empty + _pos.x + "|" + _pos.y + "|" + _pos.z + "|rock";
 
-                            if (columns.Length > 0)
-                                contents += columns;
+                            if (prop_line.Length > 0)
+                                contents += prop_line;
 
-                            columns = string.Empty;
+                            prop_line = string.Empty;
                         }
                     }
                 }
@@ -1027,8 +1027,8 @@ public class Level_Editor : MonoBehaviour
     public void Update_Camera()
     {
         // resize camera view to fit to whole map
+        Vector3 editor_pos = new Vector3();
         Vector3 camera_pos = new Vector3();
-        Vector3 camera_forward = new Vector3();
         float distance_x;
         float distance_z;
         float x_distance_modifier = -1.56625f;
@@ -1038,12 +1038,12 @@ public class Level_Editor : MonoBehaviour
         {
             // Shifts the editor by half the map's span so the map's centre sits under the camera's
             // look-at point at the origin.
-            camera_pos.x = -1 * (((loaded_width * (tile_width + tile_diagonal_width) - (tile_width + 2 * tile_diagonal_width)) / 2));
-            camera_pos.z = ((loaded_height * tile_height) - tile_diagonal_width) / 2;
-            gameObject.transform.position = camera_pos;
+            editor_pos.x = -1 * (((loaded_width * (tile_width + tile_diagonal_width) - (tile_width + 2 * tile_diagonal_width)) / 2));
+            editor_pos.z = ((loaded_height * tile_height) - tile_diagonal_width) / 2;
+            gameObject.transform.position = editor_pos;
 
-            grid_pos.x = camera_pos.x;
-            grid_pos.y = camera_pos.z;
+            grid_pos.x = editor_pos.x;
+            grid_pos.y = editor_pos.z;
 
             // Camera distance grows with the row count only, with a floor for very small maps;
             // x_distance_modifier is negative so the camera sits on -z looking back at the origin.
@@ -1057,12 +1057,12 @@ public class Level_Editor : MonoBehaviour
         }
         else
         { 
-            camera_pos.x = -1 * (((Width * (tile_width + tile_diagonal_width) - (tile_width + 2 * tile_diagonal_width)) / 2));
-            camera_pos.z = ((Height * tile_height) - tile_diagonal_width) / 2;
-            gameObject.transform.position = camera_pos;
+            editor_pos.x = -1 * (((Width * (tile_width + tile_diagonal_width) - (tile_width + 2 * tile_diagonal_width)) / 2));
+            editor_pos.z = ((Height * tile_height) - tile_diagonal_width) / 2;
+            gameObject.transform.position = editor_pos;
 
-            grid_pos.x = camera_pos.x;
-            grid_pos.y = camera_pos.z;
+            grid_pos.x = editor_pos.x;
+            grid_pos.y = editor_pos.z;
 
             distance_x = x_distance_modifier * (Height + 2);
             distance_z = z_distance_modifier * (Height + 3);
@@ -1073,12 +1073,12 @@ public class Level_Editor : MonoBehaviour
             }
         }
 
-        camera_forward.x = 0;
-        camera_forward.z = distance_x;
-        camera_forward.y = distance_z;
+        camera_pos.x = 0;
+        camera_pos.z = distance_x;
+        camera_pos.y = distance_z;
         // The camera is placed on the y–z plane at x 0 and aimed at the world origin, which the
         // map centre now occupies.
-        Camera.mainCamera.transform.position = camera_forward;
+        Camera.mainCamera.transform.position = camera_pos;
         Camera.mainCamera.transform.LookAt(new Vector3(0,0,0));
     }
 
@@ -1119,7 +1119,7 @@ public class Level_Editor : MonoBehaviour
     public GameObject Create_Tree()
     {
         GameObject tree = new GameObject();
-        GameObject tiles;
+        GameObject part;
         Vector3 spawn_pos = Vector3.zero;
 
         tree.name = "tree";
@@ -1128,29 +1128,29 @@ public class Level_Editor : MonoBehaviour
         tree.transform.parent = gameObject.transform;
         tree.layer = 13;
 
-        tiles = Instantiate(Tree_Tiles[0], spawn_pos, Quaternion.AngleAxis(270, Vector3.right)) as GameObject;        
-        tiles.transform.parent = tree.transform;
-        tiles.layer = 13;
-        tiles.tag = "prop";
-        tiles.name = "root";
+        part = Instantiate(Tree_Tiles[0], spawn_pos, Quaternion.AngleAxis(270, Vector3.right)) as GameObject;        
+        part.transform.parent = tree.transform;
+        part.layer = 13;
+        part.tag = "prop";
+        part.name = "root";
 
         for (int j = 0; j < 4; j++)
         {
             spawn_pos.y += Tile_depth;
-            tiles = Instantiate(Tree_Tiles[1], spawn_pos, Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
-            tiles.transform.parent = tree.transform;
-            tiles.layer = 13;
-            tiles.tag = "prop";
-            tiles.name = "trunk";
+            part = Instantiate(Tree_Tiles[1], spawn_pos, Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
+            part.transform.parent = tree.transform;
+            part.layer = 13;
+            part.tag = "prop";
+            part.name = "trunk";
         }
 
         spawn_pos.y += Tile_depth;
 
-        tiles = Instantiate(Tree_Tiles[2], spawn_pos, Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
-        tiles.transform.parent = tree.transform;
-        tiles.layer = 13;
-        tiles.tag = "prop";
-        tiles.name = "canopy";
+        part = Instantiate(Tree_Tiles[2], spawn_pos, Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
+        part.transform.parent = tree.transform;
+        part.layer = 13;
+        part.tag = "prop";
+        part.name = "canopy";
 
         return tree;
     }
@@ -1169,15 +1169,15 @@ public class Level_Editor : MonoBehaviour
             for (int j = 0; j < width; j++)
             {
                 x_pos = j * (tile_width * 1.5f);
-                y_pos = i * (tile_height);
+                z_pos = i * (tile_height);
                 if ((j % 2) == 1)
-                    y_pos += tile_half_height;
+                    z_pos += tile_half_height;
 
-                y_pos *= -1.0f;
+                z_pos *= -1.0f;
 
                 // Ghosts sit one Tile_depth below ground level, so a tile at height 0 is always
                 // hit first by a downward ray and ghosts only catch clicks on empty cells.
-                hexagon = Instantiate(Tiles[0], new Vector3(x_pos, -1 * Tile_depth, y_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
+                hexagon = Instantiate(Tiles[0], new Vector3(x_pos, -1 * Tile_depth, z_pos), Quaternion.AngleAxis(270, Vector3.right)) as GameObject;
                 hexagon.name = "ghost";
                 hexagon.transform.parent = ghosts.transform;
                 hexagon.layer = 12;

@@ -560,8 +560,7 @@ public class Tile_Script : MonoBehaviour {
 		// an Update_Tile pass.
 		for(int i=0; i<8; i++){
 			if(neighbours.Get(i) != null){
-				Tile_Script temp = neighbours.Get(i).GetComponent<Tile_Script>();
-				temp.update = true;
+				neighbours.Get(i).GetComponent<Tile_Script>().update = true;
 			}
 		}
 	}
@@ -573,8 +572,8 @@ public class Tile_Script : MonoBehaviour {
 		MeshRenderer top_renderer = new MeshRenderer();
 		MeshFilter top_filter = new MeshFilter();
 
-		top_renderer = (MeshRenderer)gameObject.GetComponent<MeshRenderer>();
-		top_filter = (MeshFilter)gameObject.GetComponent<MeshFilter>();
+		top_renderer = gameObject.GetComponent<MeshRenderer>();
+		top_filter = gameObject.GetComponent<MeshFilter>();
 
 		int rand;
 
@@ -631,29 +630,29 @@ public class Tile_Script : MonoBehaviour {
 	public void Set_Material(Material _material){
 		MeshRenderer mesh_renderer = new MeshRenderer();
 		if(mesh_renderer == null){
-			mesh_renderer = (MeshRenderer)gameObject.GetComponent<MeshRenderer>();
+			mesh_renderer = gameObject.GetComponent<MeshRenderer>();
 		}
 		mesh_renderer.material = _material;
 	}
 
 	public void Set_Mesh(Mesh _mesh){
-		MeshFilter mash = new MeshFilter();
-		MeshCollider mash_collider = new MeshCollider();
-		if(mash == null){
-			mash =  gameObject.GetComponent(typeof(MeshFilter)) as MeshFilter;
+		MeshFilter mesh_filter = new MeshFilter();
+		MeshCollider mesh_collider = new MeshCollider();
+		if(mesh_filter == null){
+			mesh_filter =  gameObject.GetComponent(typeof(MeshFilter)) as MeshFilter;
 		}
-			mash.mesh.Clear();
-			mash.mesh = Instantiate(_mesh) as Mesh;
-			mash.mesh.name = _mesh.name;
+			mesh_filter.mesh.Clear();
+			mesh_filter.mesh = Instantiate(_mesh) as Mesh;
+			mesh_filter.mesh.name = _mesh.name;
 
-		if(mash_collider == null){
-			mash_collider =  gameObject.GetComponent(typeof(MeshCollider)) as MeshCollider;
+		if(mesh_collider == null){
+			mesh_collider =  gameObject.GetComponent(typeof(MeshCollider)) as MeshCollider;
 		}
 			// The collider may hold the Default_Tile's mesh, which other tiles share, so it is
 			// replaced, not cleared.
-			mash_collider.sharedMesh = Instantiate(_mesh) as Mesh;
-			mash_collider.sharedMesh.name = _mesh.name;
-			mash_collider.convex = true;
+			mesh_collider.sharedMesh = Instantiate(_mesh) as Mesh;
+			mesh_collider.sharedMesh.name = _mesh.name;
+			mesh_collider.convex = true;
 	}
 
 	public void Set_Child_Mesh(GameObject _child, Mesh _mesh){
@@ -887,11 +886,11 @@ public class Tile_Script : MonoBehaviour {
 	public float first_up_offset;
 	bool first_up = true;
 
-	// for b03-02, so there isnt all the same rotation
+	// so there isnt all the same rotation
 	public void Rotate_Tile_Random(){
 		if(gameObject.transform.FindChild("grass_plane") == null){
 			int n = Random.Range(0, 6) * 60;
-			gameObject.transform.Rotate(0f, 0f, (float)n);
+			gameObject.transform.Rotate(0f, 0f, n);
 
 			for(int i=0; i<walls.Length; i++){
 				if(walls[i] != null){
@@ -1024,9 +1023,9 @@ public class Tile_Script : MonoBehaviour {
 	}
 
 	public bool Check_Tile_Occupied(Vector3 _pos){
-		Vector3 po = _pos;
-		po.y += 5f;
-		Ray Ray_Down = new Ray(po, Vector3.down);
+		Vector3 pos = _pos;
+		pos.y += 5f;
+		Ray Ray_Down = new Ray(pos, Vector3.down);
 		RaycastHit Hit_Down;
 		int layer = (1 << 10);
 		
