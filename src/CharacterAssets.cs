@@ -358,7 +358,7 @@ public class CharacterAssets : MonoBehaviour {
 		// The main screen, mode, level and loading screens each use one cursor for player 1. Each
 		// screen passes a different set of flags to Init, which decides how that cursor behaves.
 		for(int i=0;i<1;i++){
-			selectionCursor = (GameObject)Instantiate(selectionPrefab) as GameObject;
+			selectionCursor = Instantiate(selectionPrefab) as GameObject;
 			selectionCursor.name = "Character_"+(i+1);
 			selectionCursor.transform.parent = this.transform;
 			
@@ -375,7 +375,7 @@ public class CharacterAssets : MonoBehaviour {
 		this.show_character_selection = false;
 		
 		for(int i=0;i<1;i++){
-			selectionCursor = (GameObject)Instantiate(selectionPrefab) as GameObject;
+			selectionCursor = Instantiate(selectionPrefab) as GameObject;
 			selectionCursor.name = "Character_"+(i+1);
 			selectionCursor.transform.parent = this.transform;
 			
@@ -400,7 +400,7 @@ public class CharacterAssets : MonoBehaviour {
 		this.player_ready = new bool[this.numberOfPlayers];
 		// One cursor for each player, numbered Character_1 to Character_n.
 		for(int i=0;i<this.numberOfPlayers;i++){
-			selectionCursor = (GameObject)Instantiate(selectionPrefab) as GameObject;
+			selectionCursor = Instantiate(selectionPrefab) as GameObject;
 			selectionCursor.name = "Character_"+(i+1);
 			selectionCursor.transform.parent = this.transform;
 			
@@ -424,7 +424,7 @@ public class CharacterAssets : MonoBehaviour {
 		this.show_loading_screen = false;
 		
 		for(int i=0;i<1;i++){
-			selectionCursor = (GameObject)Instantiate(selectionPrefab) as GameObject;
+			selectionCursor = Instantiate(selectionPrefab) as GameObject;
 			selectionCursor.name = "Character_"+(i+1);
 			selectionCursor.transform.parent = this.transform;
 			
@@ -438,7 +438,7 @@ public class CharacterAssets : MonoBehaviour {
 		this.show_loading_screen = true;
 		
 		for(int i=0;i<1;i++){
-			selectionCursor = (GameObject)Instantiate(selectionPrefab) as GameObject;
+			selectionCursor = Instantiate(selectionPrefab) as GameObject;
 			selectionCursor.name = "Character_"+(i+1);
 			selectionCursor.transform.parent = this.transform;
 			
@@ -710,10 +710,10 @@ public class CharacterAssets : MonoBehaviour {
 					// A prefab is matched when its asset name equals the enum name exactly.
 					// Renaming a prefab stops that character from spawning.
 					if(this.characterTypes[t].ToString() != "None" && this.characterPrefabs[i].name == this.characterTypes[t].ToString()){
-						GameObject c = (GameObject)Instantiate(this.characterPrefabs[i]) as GameObject;
+						GameObject c = Instantiate(this.characterPrefabs[i]) as GameObject;
 						c.name = this.characterTypes[t].ToString();
 						
-						GameObject o = (GameObject)Instantiate(this.characterHolderPrefabs[i]) as GameObject;
+						GameObject o = Instantiate(this.characterHolderPrefabs[i]) as GameObject;
 						o.name = "Character_"+(t+1);
 						c.transform.parent = o.transform;
 						CharacterScript script = o.GetComponent<CharacterScript>();
