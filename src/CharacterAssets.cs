@@ -669,12 +669,12 @@ public class CharacterAssets : MonoBehaviour {
 	/// Sherman.
 	/// </summary>
 	public int GetIndexOfType(string _type){
-		int type = 0;
+		int index = 0;
 		for(int i=0;i<this.character_types.Length;i++){
 			if(this.character_types[i] == _type)
-				type = i;
+				index = i;
 		}
-		return type;
+		return index;
 	}
 	
 	/// <summary>
@@ -710,15 +710,15 @@ public class CharacterAssets : MonoBehaviour {
 					// A prefab is matched when its asset name equals the enum name exactly.
 					// Renaming a prefab stops that character from spawning.
 					if(this.characterTypes[t].ToString() != "None" && this.characterPrefabs[i].name == this.characterTypes[t].ToString()){
-						GameObject c = Instantiate(this.characterPrefabs[i]) as GameObject;
-						c.name = this.characterTypes[t].ToString();
+						GameObject character = Instantiate(this.characterPrefabs[i]) as GameObject;
+						character.name = this.characterTypes[t].ToString();
 						
-						GameObject o = Instantiate(this.characterHolderPrefabs[i]) as GameObject;
-						o.name = "Character_"+(t+1);
-						c.transform.parent = o.transform;
-						CharacterScript script = o.GetComponent<CharacterScript>();
+						GameObject holder = Instantiate(this.characterHolderPrefabs[i]) as GameObject;
+						holder.name = "Character_"+(t+1);
+						character.transform.parent = holder.transform;
+						CharacterScript script = holder.GetComponent<CharacterScript>();
 						// Player numbers start at 1 and follow the slot, not the character.
-						script.InitPlayer(o.name,(t+1));
+						script.InitPlayer(holder.name,(t+1));
 						// Stores the prefab index chosen for each slot.
 						CharacterAssets.end_tags[t] = i;
 					}
