@@ -455,8 +455,7 @@ public class CharacterAssets : MonoBehaviour {
 		if(Application.loadedLevelName != "TEST_SCENE"){
 			Application.LoadLevelAdditive("LEVEL_ONE");
 		}else{
-			Generate g = GameObject.Find("Grid_Creator").GetComponent<Generate>();
-			g.enabled = true;
+			GameObject.Find("Grid_Creator").GetComponent<Generate>().enabled = true;
 		}
 	}
 	
@@ -639,8 +638,7 @@ public class CharacterAssets : MonoBehaviour {
 	}
 	
 	public void SetCharacterType(int _id,int _character_id){
-		string type = this.character_types[_character_id];
-		switch(type){
+		switch(this.character_types[_character_id]){
 			case "Sherman":
 				this.characterTypes[_id] = Characters.Sherman;
 				break;
