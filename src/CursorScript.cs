@@ -86,9 +86,7 @@ public class CursorScript : MonoBehaviour {
                     if (Globals.launch_player) {
                         input.SetRumble(1.0f, 0.0f, .25f);
                         Quaternion rotation = transform.rotation;
-	                    var targetRotation = -transform.position + val;
-                        var rotation_dis = Quaternion.LookRotation(targetRotation);
-                        transform.rotation 			    =  rotation_dis;
+                        transform.rotation 			    =  Quaternion.LookRotation(-transform.position + val);
                         // Keeps only the new yaw from LookRotation and restores the old pitch and
                         // roll, so the player turns toward the target without tilting.
                         transform.eulerAngles           =  new Vector3(rotation.eulerAngles.x, transform.eulerAngles.y, rotation.eulerAngles.z);
@@ -106,9 +104,7 @@ public class CursorScript : MonoBehaviour {
                     if (Globals.launch_player) {
                         input.SetRumble(1.0f, 0.0f, .25f);
                         Quaternion rotation = transform.rotation;
-	                    var targetRotation = -transform.position + val;
-                        var rotation_dist = Quaternion.LookRotation(targetRotation);
-                        transform.rotation = rotation_dist;
+                        transform.rotation = Quaternion.LookRotation(-transform.position + val);
                         transform.eulerAngles = new Vector3(rotation.eulerAngles.x, transform.eulerAngles.y, rotation.eulerAngles.z);
                         float dis = Vector3.Distance(script.transform.position, val);
 	                    Spawn(dis, val, true);
@@ -134,9 +130,7 @@ public class CursorScript : MonoBehaviour {
                     if (Globals.launch_player) {
                         input.SetRumble(1.0f, 0.0f, .25f);
                         Quaternion rotation = transform.rotation;
-	                    var targetRotation = -transform.position + val;
-                        var rotation_dis = Quaternion.LookRotation(targetRotation);
-                        transform.rotation 			    =  rotation_dis;
+                        transform.rotation 			    =  Quaternion.LookRotation(-transform.position + val);
                         transform.eulerAngles           =  new Vector3(rotation.eulerAngles.x, transform.eulerAngles.y, rotation.eulerAngles.z);
                         float dis = Vector3.Distance(script.transform.position, val);
 	                    Spawn(dis, val, true);
@@ -164,9 +158,7 @@ public class CursorScript : MonoBehaviour {
                     if (Globals.launch_player) {
                         input.SetRumble(1.0f, 0.0f, .25f);
                         Quaternion rotation = transform.rotation;
-	                    var targetRotation = -transform.position + val;
-                        var rotation_dis = Quaternion.LookRotation(targetRotation);
-                        transform.rotation 			    =  rotation_dis;
+                        transform.rotation 			    =  Quaternion.LookRotation(-transform.position + val);
                         transform.eulerAngles           =  new Vector3(rotation.eulerAngles.x, transform.eulerAngles.y, rotation.eulerAngles.z);
                         float dis = Vector3.Distance(script.transform.position, val);
 	                    Spawn(dis, val, true);
@@ -215,9 +207,7 @@ public class CursorScript : MonoBehaviour {
                     if (Globals.launch_player) {
                         input.SetRumble(1.0f, 0.0f, .25f);
                         Quaternion rotation 			= transform.rotation;    
-	                    var targetRotation = -transform.position + val;
-                        var rotation_dis = Quaternion.LookRotation(targetRotation);
-                        transform.rotation              = rotation_dis;
+                        transform.rotation              = Quaternion.LookRotation(-transform.position + val);
                         transform.eulerAngles           =  new Vector3(rotation.eulerAngles.x, transform.eulerAngles.y, rotation.eulerAngles.z);
                         float dis = Vector3.Distance(script.transform.position, val);
 	                    Spawn(dis, val, true);
