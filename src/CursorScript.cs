@@ -90,8 +90,7 @@ public class CursorScript : MonoBehaviour {
                         // Keeps only the new yaw from LookRotation and restores the old pitch and
                         // roll, so the player turns toward the target without tilting.
                         transform.eulerAngles           =  new Vector3(rotation.eulerAngles.x, transform.eulerAngles.y, rotation.eulerAngles.z);
-                        float dis = Vector3.Distance(script.transform.position, val);
-	                    Spawn(dis, val, true);
+	                    Spawn(Vector3.Distance(script.transform.position, val), val, true);
                         success = true;
                     }
                     else {
@@ -106,8 +105,7 @@ public class CursorScript : MonoBehaviour {
                         Quaternion rotation = transform.rotation;
                         transform.rotation = Quaternion.LookRotation(-transform.position + val);
                         transform.eulerAngles = new Vector3(rotation.eulerAngles.x, transform.eulerAngles.y, rotation.eulerAngles.z);
-                        float dis = Vector3.Distance(script.transform.position, val);
-	                    Spawn(dis, val, true);
+	                    Spawn(Vector3.Distance(script.transform.position, val), val, true);
                         success = true;
                     }
                     else {
@@ -132,8 +130,7 @@ public class CursorScript : MonoBehaviour {
                         Quaternion rotation = transform.rotation;
                         transform.rotation 			    =  Quaternion.LookRotation(-transform.position + val);
                         transform.eulerAngles           =  new Vector3(rotation.eulerAngles.x, transform.eulerAngles.y, rotation.eulerAngles.z);
-                        float dis = Vector3.Distance(script.transform.position, val);
-	                    Spawn(dis, val, true);
+	                    Spawn(Vector3.Distance(script.transform.position, val), val, true);
                         success = true;
                     }
                     else {
@@ -160,8 +157,7 @@ public class CursorScript : MonoBehaviour {
                         Quaternion rotation = transform.rotation;
                         transform.rotation 			    =  Quaternion.LookRotation(-transform.position + val);
                         transform.eulerAngles           =  new Vector3(rotation.eulerAngles.x, transform.eulerAngles.y, rotation.eulerAngles.z);
-                        float dis = Vector3.Distance(script.transform.position, val);
-	                    Spawn(dis, val, true);
+	                    Spawn(Vector3.Distance(script.transform.position, val), val, true);
                         success = true;
                     }
                     else {
@@ -181,8 +177,7 @@ public class CursorScript : MonoBehaviour {
                 // on an excluded layer.
                 if (Physics.Raycast(ray, out hit, float.PositiveInfinity)) {
                     Generate gen = GameObject.Find("Grid_Creator").GetComponent<Generate>();
-                    Vector3 base_spot = hit.point;
-                    Vector3 hit_spot = new Vector3(base_spot.x, 4.0f, hit.point.z);
+                    Vector3 hit_spot = new Vector3(hit.point.x, 4.0f, hit.point.z);
                     GameObject temp_hit = null;
                     float hit_dist = 0.0f;
                     // Linear search for the closest top tile with no prop above it, measured from
@@ -209,8 +204,7 @@ public class CursorScript : MonoBehaviour {
                         Quaternion rotation 			= transform.rotation;    
                         transform.rotation              = Quaternion.LookRotation(-transform.position + val);
                         transform.eulerAngles           =  new Vector3(rotation.eulerAngles.x, transform.eulerAngles.y, rotation.eulerAngles.z);
-                        float dis = Vector3.Distance(script.transform.position, val);
-	                    Spawn(dis, val, true);
+	                    Spawn(Vector3.Distance(script.transform.position, val), val, true);
                         success = true;
                     }
                     else {
