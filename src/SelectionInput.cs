@@ -207,8 +207,7 @@ public class SelectionInput : MonoBehaviour
 	public Vector3 GetLeftDirection()
 	{
 		// Stick Y drives world Z so input moves across the ground plane.
-		Vector3 dir = new Vector3(GetAxis(moveHorizontal), 0f, GetAxis(moveVertical));
-		return(dir);
+		return(new Vector3(GetAxis(moveHorizontal), 0f, GetAxis(moveVertical)));
 	}
 
 	public Vector3 GetRightDirection()
@@ -221,15 +220,11 @@ public class SelectionInput : MonoBehaviour
 	/// </summary>
 	public Quaternion GetLeftThumbstickRotation()
 	{
-		Quaternion stick_rot;
-		stick_rot = Quaternion.LookRotation(GetLeftDirection());
-		return(stick_rot);
+		return(Quaternion.LookRotation(GetLeftDirection()));
 	}
 
 	public Quaternion GetRightThumbstickRotation()
 	{
-		Quaternion stick_rot;
-		stick_rot = Quaternion.LookRotation(GetRightDirection());
-		return(stick_rot);
+		return(Quaternion.LookRotation(GetRightDirection()));
 	}
 }
