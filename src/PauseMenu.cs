@@ -38,23 +38,22 @@ public class PauseMenu : MonoBehaviour {
         ///<summary>Changes the focus according to where the player is positioned in the pause menu prior to changing.</summary>
         public void ChangeFocus(int _num)
         {
-            int a = _num;
             // A step inside the list just moves the focus. A step past either end wraps around, so
             // with three items, -1 from "RTG" gives "BTM" and +1 from "BTM" gives "RTG".
-            if (menu_items.IndexOf(focus) + a >= 0 && menu_items.IndexOf(focus) + a < menu_items.Count)
+            if (menu_items.IndexOf(focus) + _num >= 0 && menu_items.IndexOf(focus) + _num < menu_items.Count)
             {
-                focus = menu_items[menu_items.IndexOf(focus) + a];
+                focus = menu_items[menu_items.IndexOf(focus) + _num];
             }
             else
             {
                 // Only steps of 1 wrap correctly. Once the first branch has run, focus is index 0,
-                // so the second check then sees 0 + a. With a = 1 that is not below zero, so it
+                // so the second check then sees 0 + _num. With _num = 1 that is not below zero, so it
                 // leaves the focus alone.
-                if(menu_items.IndexOf(focus) + a == menu_items.Count)
+                if(menu_items.IndexOf(focus) + _num == menu_items.Count)
                 {
                     focus = menu_items[0];
                 }
-                if(menu_items.IndexOf(focus) + a < 0)
+                if(menu_items.IndexOf(focus) + _num < 0)
                 {
                     focus = menu_items[menu_items.Count - 1];
                 }
