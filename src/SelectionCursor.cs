@@ -1472,7 +1472,7 @@ public class SelectionCursor : MonoBehaviour {
 
             if(focus == 1)
             {
-                if (option_focus_bomb_piles + num > -1 && option_focus_bomb_piles + num < 5)
+                if (option_focus_bomb_piles + num > -1 && option_focus_bomb_piles + num < max_bomb_piles)
                 {
                     option_focus_bomb_piles += num;
                 }
@@ -1480,7 +1480,7 @@ public class SelectionCursor : MonoBehaviour {
 
             else if(focus == 0)
             {
-                if (option_focus_lifes + num > -1 && option_focus_lifes + num < 5)
+                if (option_focus_lifes + num > -1 && option_focus_lifes + num < max_lifes)
                 {
                     option_focus_lifes += num;
                 }
