@@ -42,8 +42,7 @@ public class CursorScript : MonoBehaviour {
 
     public  void    InitPlayerPlacement(float _x) {
         Generate gen = GameObject.Find("Grid_Creator").GetComponent<Generate>();
-        Vector3 offset = new Vector3(_x, 0, 0);
-        Ray ray = Camera.main.ScreenPointToRay(offset);
+        Ray ray = Camera.main.ScreenPointToRay(new Vector3(_x, 0, 0));
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, float.PositiveInfinity)) {
             if (hit.collider.tag == "water") {
@@ -66,8 +65,7 @@ public class CursorScript : MonoBehaviour {
         // the cursor once more. The Y axis is flipped below because GUI space grows downward and
         // screen space grows upward.
         Vector2 pos = cursor.Get_Pos();
-        Vector3 offset = new Vector3(pos.x, Screen.height - pos.y, 0);
-        Ray ray = Camera.main.ScreenPointToRay(offset);
+        Ray ray = Camera.main.ScreenPointToRay(new Vector3(pos.x, Screen.height - pos.y, 0));
         RaycastHit hit;
         GameObject temp_tile;
         Tile_Script current_tile = null;
