@@ -358,7 +358,7 @@ public class CharacterAssets : MonoBehaviour {
 		// The main screen, mode, level and loading screens each use one cursor for player 1. Each
 		// screen passes a different set of flags to Init, which decides how that cursor behaves.
 		for(int i=0;i<1;i++){
-			selectionCursor = (GameObject)Instantiate(selectionPrefab) as GameObject;
+			selectionCursor = Instantiate(selectionPrefab) as GameObject;
 			selectionCursor.name = "Character_"+(i+1);
 			selectionCursor.transform.parent = this.transform;
 			
@@ -375,7 +375,7 @@ public class CharacterAssets : MonoBehaviour {
 		this.show_character_selection = false;
 		
 		for(int i=0;i<1;i++){
-			selectionCursor = (GameObject)Instantiate(selectionPrefab) as GameObject;
+			selectionCursor = Instantiate(selectionPrefab) as GameObject;
 			selectionCursor.name = "Character_"+(i+1);
 			selectionCursor.transform.parent = this.transform;
 			
@@ -400,7 +400,7 @@ public class CharacterAssets : MonoBehaviour {
 		this.player_ready = new bool[this.numberOfPlayers];
 		// One cursor for each player, numbered Character_1 to Character_n.
 		for(int i=0;i<this.numberOfPlayers;i++){
-			selectionCursor = (GameObject)Instantiate(selectionPrefab) as GameObject;
+			selectionCursor = Instantiate(selectionPrefab) as GameObject;
 			selectionCursor.name = "Character_"+(i+1);
 			selectionCursor.transform.parent = this.transform;
 			
@@ -424,7 +424,7 @@ public class CharacterAssets : MonoBehaviour {
 		this.show_loading_screen = false;
 		
 		for(int i=0;i<1;i++){
-			selectionCursor = (GameObject)Instantiate(selectionPrefab) as GameObject;
+			selectionCursor = Instantiate(selectionPrefab) as GameObject;
 			selectionCursor.name = "Character_"+(i+1);
 			selectionCursor.transform.parent = this.transform;
 			
@@ -438,7 +438,7 @@ public class CharacterAssets : MonoBehaviour {
 		this.show_loading_screen = true;
 		
 		for(int i=0;i<1;i++){
-			selectionCursor = (GameObject)Instantiate(selectionPrefab) as GameObject;
+			selectionCursor = Instantiate(selectionPrefab) as GameObject;
 			selectionCursor.name = "Character_"+(i+1);
 			selectionCursor.transform.parent = this.transform;
 			
@@ -455,8 +455,7 @@ public class CharacterAssets : MonoBehaviour {
 		if(Application.loadedLevelName != "TEST_SCENE"){
 			Application.LoadLevelAdditive("LEVEL_ONE");
 		}else{
-			Generate g = GameObject.Find("Grid_Creator").GetComponent<Generate>();
-			g.enabled = true;
+			GameObject.Find("Grid_Creator").GetComponent<Generate>().enabled = true;
 		}
 	}
 	
@@ -639,8 +638,7 @@ public class CharacterAssets : MonoBehaviour {
 	}
 	
 	public void SetCharacterType(int _id,int _character_id){
-		string type = this.character_types[_character_id];
-		switch(type){
+		switch(this.character_types[_character_id]){
 			case "Sherman":
 				this.characterTypes[_id] = Characters.Sherman;
 				break;
@@ -669,12 +667,12 @@ public class CharacterAssets : MonoBehaviour {
 	/// Sherman.
 	/// </summary>
 	public int GetIndexOfType(string _type){
-		int type = 0;
+		int index = 0;
 		for(int i=0;i<this.character_types.Length;i++){
 			if(this.character_types[i] == _type)
-				type = i;
+				index = i;
 		}
-		return type;
+		return index;
 	}
 	
 	/// <summary>
@@ -710,15 +708,15 @@ public class CharacterAssets : MonoBehaviour {
 					// A prefab is matched when its asset name equals the enum name exactly.
 					// Renaming a prefab stops that character from spawning.
 					if(this.characterTypes[t].ToString() != "None" && this.characterPrefabs[i].name == this.characterTypes[t].ToString()){
-						GameObject c = (GameObject)Instantiate(this.characterPrefabs[i]) as GameObject;
-						c.name = this.characterTypes[t].ToString();
+						GameObject character = Instantiate(this.characterPrefabs[i]) as GameObject;
+						character.name = this.characterTypes[t].ToString();
 						
-						GameObject o = (GameObject)Instantiate(this.characterHolderPrefabs[i]) as GameObject;
-						o.name = "Character_"+(t+1);
-						c.transform.parent = o.transform;
-						CharacterScript script = o.GetComponent<CharacterScript>();
+						GameObject holder = Instantiate(this.characterHolderPrefabs[i]) as GameObject;
+						holder.name = "Character_"+(t+1);
+						character.transform.parent = holder.transform;
+						CharacterScript script = holder.GetComponent<CharacterScript>();
 						// Player numbers start at 1 and follow the slot, not the character.
-						script.InitPlayer(o.name,(t+1));
+						script.InitPlayer(holder.name,(t+1));
 						// Stores the prefab index chosen for each slot.
 						CharacterAssets.end_tags[t] = i;
 					}

@@ -42,8 +42,7 @@ public class CursorScript : MonoBehaviour {
 
     public  void    InitPlayerPlacement(float _x) {
         Generate gen = GameObject.Find("Grid_Creator").GetComponent<Generate>();
-        Vector3 offset = new Vector3(_x, 0, 0);
-        Ray ray = Camera.main.ScreenPointToRay(offset);
+        Ray ray = Camera.main.ScreenPointToRay(new Vector3(_x, 0, 0));
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, float.PositiveInfinity)) {
             if (hit.collider.tag == "water") {
@@ -66,8 +65,7 @@ public class CursorScript : MonoBehaviour {
         // the cursor once more. The Y axis is flipped below because GUI space grows downward and
         // screen space grows upward.
         Vector2 pos = cursor.Get_Pos();
-        Vector3 offset = new Vector3(pos.x, Screen.height - pos.y, 0);
-        Ray ray = Camera.main.ScreenPointToRay(offset);
+        Ray ray = Camera.main.ScreenPointToRay(new Vector3(pos.x, Screen.height - pos.y, 0));
         RaycastHit hit;
         GameObject temp_tile;
         Tile_Script current_tile = null;
@@ -86,14 +84,11 @@ public class CursorScript : MonoBehaviour {
                     if (Globals.launch_player) {
                         input.SetRumble(1.0f, 0.0f, .25f);
                         Quaternion rotation = transform.rotation;
-	                    var targetRotation = -transform.position + val;
-                        var rotation_dis = Quaternion.LookRotation(targetRotation);
-                        transform.rotation 			    =  rotation_dis;
+                        transform.rotation 			    =  Quaternion.LookRotation(-transform.position + val);
                         // Keeps only the new yaw from LookRotation and restores the old pitch and
                         // roll, so the player turns toward the target without tilting.
                         transform.eulerAngles           =  new Vector3(rotation.eulerAngles.x, transform.eulerAngles.y, rotation.eulerAngles.z);
-                        float dis = Vector3.Distance(script.transform.position, val);
-	                    Spawn(dis, val, true);
+	                    Spawn(Vector3.Distance(script.transform.position, val), val, true);
                         success = true;
                     }
                     else {
@@ -106,12 +101,9 @@ public class CursorScript : MonoBehaviour {
                     if (Globals.launch_player) {
                         input.SetRumble(1.0f, 0.0f, .25f);
                         Quaternion rotation = transform.rotation;
-	                    var targetRotation = -transform.position + val;
-                        var rotation_dist = Quaternion.LookRotation(targetRotation);
-                        transform.rotation = rotation_dist;
+                        transform.rotation = Quaternion.LookRotation(-transform.position + val);
                         transform.eulerAngles = new Vector3(rotation.eulerAngles.x, transform.eulerAngles.y, rotation.eulerAngles.z);
-                        float dis = Vector3.Distance(script.transform.position, val);
-	                    Spawn(dis, val, true);
+	                    Spawn(Vector3.Distance(script.transform.position, val), val, true);
                         success = true;
                     }
                     else {
@@ -134,12 +126,9 @@ public class CursorScript : MonoBehaviour {
                     if (Globals.launch_player) {
                         input.SetRumble(1.0f, 0.0f, .25f);
                         Quaternion rotation = transform.rotation;
-	                    var targetRotation = -transform.position + val;
-                        var rotation_dis = Quaternion.LookRotation(targetRotation);
-                        transform.rotation 			    =  rotation_dis;
+                        transform.rotation 			    =  Quaternion.LookRotation(-transform.position + val);
                         transform.eulerAngles           =  new Vector3(rotation.eulerAngles.x, transform.eulerAngles.y, rotation.eulerAngles.z);
-                        float dis = Vector3.Distance(script.transform.position, val);
-	                    Spawn(dis, val, true);
+	                    Spawn(Vector3.Distance(script.transform.position, val), val, true);
                         success = true;
                     }
                     else {
@@ -164,12 +153,9 @@ public class CursorScript : MonoBehaviour {
                     if (Globals.launch_player) {
                         input.SetRumble(1.0f, 0.0f, .25f);
                         Quaternion rotation = transform.rotation;
-	                    var targetRotation = -transform.position + val;
-                        var rotation_dis = Quaternion.LookRotation(targetRotation);
-                        transform.rotation 			    =  rotation_dis;
+                        transform.rotation 			    =  Quaternion.LookRotation(-transform.position + val);
                         transform.eulerAngles           =  new Vector3(rotation.eulerAngles.x, transform.eulerAngles.y, rotation.eulerAngles.z);
-                        float dis = Vector3.Distance(script.transform.position, val);
-	                    Spawn(dis, val, true);
+	                    Spawn(Vector3.Distance(script.transform.position, val), val, true);
                         success = true;
                     }
                     else {
@@ -189,8 +175,7 @@ public class CursorScript : MonoBehaviour {
                 // on an excluded layer.
                 if (Physics.Raycast(ray, out hit, float.PositiveInfinity)) {
                     Generate gen = GameObject.Find("Grid_Creator").GetComponent<Generate>();
-                    Vector3 base_spot = hit.point;
-                    Vector3 hit_spot = new Vector3(base_spot.x, 4.0f, hit.point.z);
+                    Vector3 hit_spot = new Vector3(hit.point.x, 4.0f, hit.point.z);
                     GameObject temp_hit = null;
                     float hit_dist = 0.0f;
                     // Linear search for the closest top tile with no prop above it, measured from
@@ -215,12 +200,9 @@ public class CursorScript : MonoBehaviour {
                     if (Globals.launch_player) {
                         input.SetRumble(1.0f, 0.0f, .25f);
                         Quaternion rotation 			= transform.rotation;    
-	                    var targetRotation = -transform.position + val;
-                        var rotation_dis = Quaternion.LookRotation(targetRotation);
-                        transform.rotation              = rotation_dis;
+                        transform.rotation              = Quaternion.LookRotation(-transform.position + val);
                         transform.eulerAngles           =  new Vector3(rotation.eulerAngles.x, transform.eulerAngles.y, rotation.eulerAngles.z);
-                        float dis = Vector3.Distance(script.transform.position, val);
-	                    Spawn(dis, val, true);
+	                    Spawn(Vector3.Distance(script.transform.position, val), val, true);
                         success = true;
                     }
                     else {
