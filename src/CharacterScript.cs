@@ -1433,12 +1433,12 @@ public class CharacterScript : MonoBehaviour {
 										{
 											// Rotates the player so their forward position is towards the wall
 											Vector3 targetDir = -transform.position + hit.collider.gameObject.transform.position;
-											old_rot = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
+											old_rot = transform.eulerAngles;
 											
 											transform.rotation = Quaternion.LookRotation(targetDir);
 											
 											// sets the rotation againt in euler angles
-											new_rot = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
+											new_rot = transform.eulerAngles;
 											transform.eulerAngles = new Vector3(old_rot.x, new_rot.y, old_rot.z);
 											
 											// DESTROY ASS PARTICLE
